@@ -1,6 +1,6 @@
 using com.bribevex.Common;
 using com.bribevex.Context.Game3D;
-using com.bribevex.ManagerMediator;
+using static com.bribevex.ManagerMediator;
 using com.bribevex.SDK.Http;
 using UnityEngine;
 

@@ -1149,7 +1149,7 @@ public class ItemCache
     {
         neighborItems.Clear();
         {
-            List<LinkPatch> neighborPatchs = linkBoard.getLinkPatchOfPoint(link.points[0]).selectNeighbors(linkBoard);
+            var neighborPatchs = linkBoard.getLinkPatchOfPoint(link.points[0]).selectNeighbors(linkBoard);
             foreach(LinkPatch patch in neighborPatchs)
             {
                 if(!patch.linkPoint.Equals(link.points[1]) && patch.hasItem && patch.itemId!=0)

@@ -208,6 +208,7 @@ public class LinkPointCache {
             LinkPatch patch1 = linkBoard.getLinkPatchOfPoint(path.points[0]);
             pointLevelList[patch1.level - 1].throwPoint(link.points[0]);
             int oldDegree = patch1.degree;
+            patch1.degree = path.degree;
             linkBoard.updateDegree(link.points[0], true, path.degree, oldDegree);
 
             link.points[1] = path.points[1];
@@ -215,6 +216,7 @@ public class LinkPointCache {
             LinkPatch patch2 = linkBoard.getLinkPatchOfPoint(link.points[1]);
             pointLevelList[patch2.level - 1].throwPoint(link.points[1]);
             oldDegree = patch2.degree;
+            patch2.degree = path.degree;
             linkBoard.updateDegree(link.points[1], true, path.degree, oldDegree);
 
             link.degree = path.degree;

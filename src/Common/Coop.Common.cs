@@ -638,6 +638,14 @@ namespace com.bribevex.Common
         Image_ZhongJianXiaoPan,
         Image_ZhuanPan_1,
         Image_ZhuanPan2,
+        Idiom_Image_Setting1,
+        Idiom_Image_Setting2,
+        Idiom_Image_Setting3,
+        Idiom_Image_Setting4,
+        Img_audio,
+        Img_audio2,
+        Img_shake,
+        Img_shake2,
     }
 
     /// <summary>

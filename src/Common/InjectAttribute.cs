@@ -5,10 +5,10 @@ using UnityEngine;
 namespace com.bribevex.Common
 {
     /// <summary>
-    /// Marks a field for injection. The parameterless constructor leaves name null. canBeNull is
+    /// Marks a field or property for injection. The parameterless constructor leaves name null. canBeNull is
     /// false unless it is set.
     /// </summary>
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = false)]
+    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property, AllowMultiple = false)]
     public class Inject : Attribute
     {
         public Inject()

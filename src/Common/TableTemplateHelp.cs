@@ -1,5 +1,4 @@
 using com.bribevex.Common;
-using com.bribevex.Context.GamePlay.Difficult;
 
 namespace com.bribevex.Common
 {

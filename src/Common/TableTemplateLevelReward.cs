@@ -1,6 +1,5 @@
 using System;
 using com.bribevex.Common;
-using com.bribevex.Context.GamePlay.Difficult;
 
 namespace com.bribevex.Common
 {

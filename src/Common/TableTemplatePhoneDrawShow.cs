@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using Spine.Unity;
 using com.bribevex;
-using com.bribevex.ResourceManage;
 
 namespace com.bribevex.Common
 {

@@ -21,7 +21,6 @@ using com.bribevex.SDK.UI;
 using EventTriggerListener = com.bribevex.SDK.UI.EventTriggerListener;
 using strange.extensions.injector.api;
 using com.bribevex.SDK.RedPacket;
-using com.bribevex.Context.Game.Task;
 using com.bribevex.Context.Game.NewerRedCoin;
 
 namespace com.bribevex.Context.Game 

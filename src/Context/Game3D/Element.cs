@@ -2,13 +2,11 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using com.bribevex.Common;
-using com.bribevex.Common.DDX;
 using com.bribevex.Context;
 using com.bribevex.Context.Game;
 using com.bribevex.Context.Game.Idiom;
 using com.bribevex.SDK;
 using com.bribevex.SDK.Http;
-using com.bribevex.SDK.Util;
 using DG.Tweening;
 using uTools;
 using UnityEngine;
@@ -437,7 +435,7 @@ namespace com.bribevex.Context.Game3D
 			SetSortLayerOrder();
 			Sequence mySequence = DOTween.Sequence();
 			var pos = Utils.GetFlyPositionByTargetId(targetId);
-			Tween tween = transform.DOPath(
+			DG.Tweening.Tween tween = transform.DOPath(
 				new[]
 				{
 					pos

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using com.bribevex.Common;
-using com.bribevex.Common.DDX;
 using com.bribevex.SDK;
 using UnityEngine;
 

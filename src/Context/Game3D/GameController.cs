@@ -9,11 +9,8 @@ using com.bribevex.SDK;
 using Spine.Unity;
 using com.bribevex.Context.Event;
 using DG.Tweening;
-using com.bribevex.Context.UI.FrontUI;
 using com.bribevex.Context.UI;
 using Wintellect.PowerCollections;
-using com.bribevex.DomainExtentions.MonoTimer.Publish.TimeTool;
-using com.bribevex.Context.UI.BackUI;
 using com.bribevex.ChannelSDK;
 namespace com.bribevex.Context.Game3D
 {

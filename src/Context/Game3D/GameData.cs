@@ -1,5 +1,4 @@
 using com.bribevex.Common;
-using com.bribevex.Common.DDX;
 using com.bribevex.Context.Event;
 using com.bribevex.Context.Game;
 using com.bribevex.Context.Game.Idiom;

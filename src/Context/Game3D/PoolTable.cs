@@ -2,7 +2,6 @@ using System;
 using com.bribevex.Common;
 using com.bribevex.SDK;
 using com.bribevex.SDK.Http;
-using com.bribevex.Common.Utils;
 using DG.Tweening;
 using UnityEngine;
 using Random = System.Random;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using com.bribevex.Common;
-using com.bribevex.Common.DDX;
 using com.bribevex.Context.Game.Idiom;
 using UnityEngine;
 using Element = com.bribevex.Context.Game3D.Element;

@@ -96,14 +96,14 @@ namespace com.bribevex.Context.UI
         {
             switch (uiName)
             {
-                case UIDefine.Name.BloodLoveGiftPanel:
+                /*case UIDefine.Name.BloodLoveGiftPanel:
                 case UIDefine.Name.Shop1Panel:
                 case UIDefine.Name.NewbieGift2Panel:
                 case UIDefine.Name.NewbieRoadActivityPanel:
                 case UIDefine.Name.SportActivity30Panel:
                 case UIDefine.Name.NewChargePanel:
                 case UIDefine.Name.FestiveActivityPanel:
-                    return false;
+                    return false;*/
                 default:
                     return true;
             }
@@ -755,7 +755,7 @@ namespace com.bribevex.Context.UI
                 return _params[index] is T;
             }
 
-            public T GetParam<T>(int index, T defaultValue)
+            public T GetParam<T>(int index, T defaultValue = default)
             {
                 if (index >= 0 && index < _params.Count)
                 {

@@ -4,7 +4,7 @@ using com.bribevex.nativecode;
 using com.bribevex.SDK;
 using com.bribevex.SDK.UI;
 using com.bribevex.Context.UI;
-using com.bribevex.Context.UI.OpenUICommand;
+using static com.bribevex.Context.UI.OpenUICommand;
 using com.bribevex.Context.Game.Idiom;
 using strange.extensions.signal.impl;
 using UnityEngine;

@@ -1,7 +1,7 @@
 using System.Collections;
 using com.bribevex.Common;
 using com.bribevex.Context.UI;
-using com.bribevex.Context.UI.OpenUICommand;
+using static com.bribevex.Context.UI.OpenUICommand;
 using com.bribevex.SDK;
 using com.bribevex.SDK.UI;
 using com.bribevex.ChannelSDK;

@@ -2,7 +2,7 @@ using UnityEngine;
 using com.bribevex.SDK.UI;
 using System;
 using System.Collections.Generic;
-using com.bribevex.Context.UI.OpenUICommand;
+using static com.bribevex.Context.UI.OpenUICommand;
 using com.bribevex.Common;
 using com.bribevex.Context.Event;
 using com.bribevex.ChannelSDK;

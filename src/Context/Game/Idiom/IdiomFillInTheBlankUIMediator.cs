@@ -4,7 +4,6 @@ using com.bribevex.Context.UI;
 using UnityEngine;
 using DataPacker;
 using com.bribevex.SDK.UI;
-using com.bribevex.SDK.Event;
 using com.bribevex.Common;
 
 namespace com.bribevex.Context.Game.Idiom

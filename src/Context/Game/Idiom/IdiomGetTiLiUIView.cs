@@ -1,12 +1,11 @@
 using com.bribevex.AllSDK;
 using com.bribevex.ChannelSDK;
 using com.bribevex.Common;
-using com.bribevex.Context.Game.Neighbors;
 using com.bribevex.SDK.UI;
 using UnityEngine;
 using UnityEngine.UI;
 using strange.extensions.signal.impl;
-using com.bribevex.Context.UI.OpenUICommand;
+using static com.bribevex.Context.UI.OpenUICommand;
 
 namespace com.bribevex.Context.Game.Idiom
 {

@@ -3,7 +3,7 @@ using com.bribevex.Context.UI;
 using com.bribevex.SDK.UI;
 using UnityEngine;
 using UnityEngine.UI;
-using com.bribevex.Context.UI.OpenUICommand;
+using static com.bribevex.Context.UI.OpenUICommand;
 
 namespace com.bribevex.Context.Game.Idiom
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using com.bribevex.Common;
-using com.bribevex.Context.Game.Base;
 using com.bribevex.Context.UI;
 using com.bribevex.SDK.UI;
 

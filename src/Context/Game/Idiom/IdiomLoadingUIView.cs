@@ -2,8 +2,6 @@ using com.bribevex.Common;
 using com.bribevex.SDK;
 using com.bribevex.Context.UI;
 using com.bribevex.SDK.UI;
-using com.bribevex.Context.Game.Base;
-using com.bribevex.Context.Game.MergeThing;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -6,7 +6,6 @@ namespace com.bribevex.Context.Game.Idiom
     using UnityEngine.UI;
     using SDK.UI;
     using Common;
-    using Prefab.EventKit;
     using SDK;
     using Context.Event;
     using Context.UI;

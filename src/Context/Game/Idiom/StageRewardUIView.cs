@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine.UI;
 using com.bribevex.Common;
 using com.bribevex.SDK.UI;
-using com.bribevex.Common.Extensions.SDK.UI;
 using com.bribevex.SDK;
 using com.bribevex.Context.Event;
 using com.bribevex.Context.UI;

@@ -1,0 +1,11 @@
+using com.bribevex.Context.UI;
+
+namespace com.bribevex.Context.Game.NewerRedCoin
+{
+    /// <summary>
+    /// The withdrawal screen (UIDefine.Name.TiXian).
+    /// </summary>
+    public class TiXianUIView : UIView
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using com.bribevex.Context.UI;
+
+namespace com.bribevex.Context.Game.Player
+{
+    /// <summary>
+    /// The privacy agreement screen (UIDefine.Name.PrivateAgreement).
+    /// </summary>
+    public class PrivateAgreementUIView : UIView
+    {
+    }
+}

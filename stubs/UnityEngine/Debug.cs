@@ -1,0 +1,18 @@
+// Stand-in for UnityEngine (plain, for running the game without Unity): Debug, logging to standard error.
+using System;
+
+namespace UnityEngine
+{
+    public static class Debug
+    {
+        public static bool isDebugBuild => false;
+
+        public static void Log(object message) => Write("", message);
+        public static void LogFormat(string format, params object[] args) => Write("", string.Format(format, args));
+        public static void LogWarning(object message) => Write("Warning: ", message);
+        public static void LogError(object message) => Write("Error: ", message);
+        public static void LogException(Exception exception) => Write("Exception: ", exception);
+
+        private static void Write(string prefix, object message) => Console.Error.WriteLine(prefix + (message ?? "Null"));
+    }
+}

@@ -1,0 +1,16 @@
+// Stand-in for UnityEngine (plain, for running the game without Unity): Screen, a 1080x1920 portrait phone screen.
+namespace UnityEngine
+{
+    public static class Screen
+    {
+        public static int width { get; internal set; } = 1080;
+        public static int height { get; internal set; } = 1920;
+        public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
+    }
+
+    public static class SleepTimeout
+    {
+        public const int NeverSleep = -1;
+        public const int SystemSetting = -2;
+    }
+}
