@@ -15,6 +15,7 @@ namespace Game.Tests
         [Fact]
         public void RegisterAsyncLoadsEveryShippedTableWithParsedFields()
         {
+            GameSession.Clear();
             DataManager dataManager = ManagerMediator.DataManager;
             Drive(dataManager.RegisterAsync());
 
