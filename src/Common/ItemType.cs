@@ -7,11 +7,11 @@ namespace com.bribevex.Common
     {
         GOLD = 1,
         RED_PACK = 2,
-        SILVERCOIN = 3,
         ENERGY_SMALL = 7,
-        ENERGY_FULL = 8,
         ENERGY_MIDDLE = 15,
         ENERGY_BIG = 16,
+        SILVERCOIN = 17,
+        ENERGY_FULL = 18,
         ENERGY_FULL_2HOUR = 19,
         RED_PACK_CHIP = 20,
         PHONE_CHIP = 21,
