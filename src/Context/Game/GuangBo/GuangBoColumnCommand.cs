@@ -22,14 +22,14 @@ namespace com.bribevex.Context.Game.GuangBo
             if(null != UIModel.GuangBoColumn)
             {
                 // 开始滚动
-                var tween = UIModel.GuangBoColumn.GetComponentInChildren<Tween>();
+                var tween = UIModel.GuangBoColumn.GetComponentInChildren<Tween>(true);
                 if(null == tween)
                 {
                     LogManager.LogError("tween == null");
                     return;
                 }
 
-                var text = UIModel.GuangBoColumn.GetComponentInChildren<Text>();
+                var text = UIModel.GuangBoColumn.GetComponentInChildren<Text>(true);
                 if(null == text)
                 {
                     LogManager.LogError("null == text");
@@ -57,8 +57,8 @@ namespace com.bribevex.Context.Game.GuangBo
                     }, 3f);
                 });
 
-                // 开始前隐藏
-                UIModel.GuangBoColumn.SetActiveSilent(false);
+                // 开始后显示
+                UIModel.GuangBoColumn.SetActiveSilent(true);
             }
         }
 	}
