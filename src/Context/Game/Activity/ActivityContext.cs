@@ -10,7 +10,7 @@ namespace com.bribevex.Context.Game.Activity
 
     /// <summary>
     /// The activity context (the phone-chip activity): shares ActivityModel with every context,
-    /// so the activity screens are injected with it. It has no start work.
+    /// so the activity screens are injected with it, and gives ChipMain its mediator. It has no start work.
     /// </summary>
     public class ActivityContext : SignalMVCSContext<ActivityStartSignal>
     {
@@ -21,6 +21,8 @@ namespace com.bribevex.Context.Game.Activity
         protected override void MapBindings()
         {
             InjectionBinder.Bind<ActivityModel>().ToValue(ActivityModel.Instance).CrossContext();
+
+            MediationBinder.Bind<ChipMainUIView>().To<ChipMainUIMediator>();
         }
     }
 }

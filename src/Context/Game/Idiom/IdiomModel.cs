@@ -489,6 +489,7 @@ namespace com.bribevex.Context.Game.Idiom
             GameCamera = ManagerMediator.SceneCamera;
 
             LoadData();
+            RedPckageInit();
             // Saves again at each daily reset.
             ManagerMediator.DailyRefreshTimeManager.AddZeroObserver(() => {
                 SaveData();
@@ -752,14 +753,15 @@ namespace com.bribevex.Context.Game.Idiom
         }
 
         /// <summary>
-        /// On a new day the spin counter restarts at 0 with 10 spins left; on the same day both
-        /// come from the saved role. Either way the last visit becomes now.
+        /// On a new day the spin counter and the bonus claims restart at 0 with 10 spins left; on
+        /// the same day the spins and the counter come from the saved role. Either way the last visit becomes now.
         /// </summary>
         public void InitTurntableTimes()
         {
             if (!ManagerMediator.SystemTimeManager.IsToday(LastTimeTurntable))
             {
                 TurntableTimes = 0;
+                TurntableRewardTimes = 0;
                 RemainTimesTurntable = 10;
             }
             else

@@ -363,6 +363,7 @@ namespace com.bribevex.Context.Game.Idiom
             Singleton<UISignalManager>.Instance.OpenUISignal.Dispatch(param);
             // One claim consumes one completed batch; if more remain, the button stays claimable.
             Model.TurntableRewardTimes++;
+            Model.SaveData();
             RefreshTruntableState(true);
             SetGold();
         }
