@@ -85,12 +85,14 @@ namespace com.bribevex.Context.Game.Idiom
         }
 
         /// <summary>
-        /// Grants and selects the current character without charging coins here, then hides all
-        /// unlock widgets.
+        /// Grants and selects the current character, charging the price of a type 2 lock, then
+        /// hides all unlock widgets.
         /// </summary>
         public void CostCoinToBall()
         {
             ManagerMediator.AudioManager.PlayAudio(AudioId.Button, false);
+            var lockTemplate = ManagerMediator.DataManager.GetTableData<TableTemplateLock>(localIds[_selectIndex]);
+            if (lockTemplate.Type == 2) Model.AddItem((int)ItemType.GOLD, -lockTemplate.Value);
             Model.SaveHaveBall(_selectIndex);
             Model.SaveSelectBall(_selectIndex);
             GameObjectHelper.SetActiveSilent(UnOpen, false);

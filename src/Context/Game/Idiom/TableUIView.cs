@@ -228,11 +228,14 @@ namespace com.bribevex.Context.Game.Idiom
         }
 
         /// <summary>
-        /// Marks the selected slot as owned and applied, then hides every unlock control.
+        /// Marks the selected slot as owned and applied, charging the price of a type 2 lock, then
+        /// hides every unlock control.
         /// </summary>
         public void CostCoinToTable()
         {
             ManagerMediator.AudioManager.PlayAudio(AudioId.Button);
+            var tableDate = ManagerMediator.DataManager.GetTableData<TableTemplateLock>(localIds[_selectIndex]);
+            if (tableDate.Type == 2) Model.AddItem((int)ItemType.GOLD, -tableDate.Value);
             Model.SaveHaveTable(_selectIndex);
             Model.SaveSelectTable(_selectIndex);
             UnOpen.SetActiveSilent(false);
