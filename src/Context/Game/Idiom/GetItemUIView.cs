@@ -52,6 +52,7 @@ namespace com.bribevex.Context.Game.Idiom
                 // table row leaves the slot shown but unfilled.
                 if (iIDs[i] >= 0 && values[i] >= 0)
                 {
+                    Item[i].SetActive(true);
                     var templateItem = ManagerMediator.DataManager.GetTableData<TableTemplateItem>(iIDs[i]);
                     if (templateItem != null)
                     {

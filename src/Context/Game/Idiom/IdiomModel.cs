@@ -644,6 +644,7 @@ namespace com.bribevex.Context.Game.Idiom
         public void SaveData()
         {
             UnitySDKManager.Instance.GameRecord.Role.Gold = Gold;
+            UnitySDKManager.Instance.GameRecord.Role.SilverCoin = SilverCoin;
             UnitySDKManager.Instance.GameRecord.Role.ItemRefreshCount = ItemRefreshCount;
             UnitySDKManager.Instance.GameRecord.Role.ItemBombCount = ItemBombCount;
             UnitySDKManager.Instance.GameRecord.Role.ItemTimeCount= ItemTimeCount;
