@@ -67,11 +67,13 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Clears the engine and the game's singletons.
+        /// Clears the engine, the game's singletons and its list of started models.
         /// </summary>
         public static void Clear()
         {
             EngineHost.Reset();
+            // The started models are kept in a static list; left over, they would handle events twice.
+            ((System.Collections.IList)typeof(ContextUtils).GetField("s_ModelSingletons", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
             foreach (Type type in typeof(GameRoot).Assembly.GetTypes().Concat(typeof(Singleton<>).Assembly.GetTypes()).ToArray())
             {
                 if (!type.IsClass || type.IsGenericTypeDefinition || type.ContainsGenericParameters) continue;

@@ -164,16 +164,15 @@ namespace com.bribevex.Context.Game.Idiom
                 UIName = UIDefine.Name.GetItem,
                 ShowParams = awards.ToArray()
             });
-            // State is saved before the tiles redraw, so SetDailySign reads isToday as true and
+            // State is set before the tiles redraw, so SetDailySign reads isToday as true and
             // greys out the tile that was just claimed.
             Singleton<IdiomModel>.Instance.SignDay++;
             Singleton<IdiomModel>.Instance.LastSignTime = ManagerMediator.SystemTimeManager.ServerTime;
-            Singleton<IdiomModel>.Instance.SaveData();
             SetDailySign(index);
             Common.Singleton<IdiomSignalManager>.Instance.ViewSignalManager.IdiomMainUIRefreshSignal.Dispatch();
             // Reaching day seven wraps the count back to 0, and every tile is redrawn so the
-            // finished-cycle state greys them all. This reset happens after SaveData, so it is
-            // only in memory until the next save.
+            // finished-cycle state greys them all. The reset comes before SaveData, so the next
+            // cycle starts again at day one.
             if (Singleton<IdiomModel>.Instance.SignDay >= 7)
             {
                 Singleton<IdiomModel>.Instance.SignDay = 0;
@@ -182,6 +181,7 @@ namespace com.bribevex.Context.Game.Idiom
                     SetDailySign(i);
                 }
             }
+            Singleton<IdiomModel>.Instance.SaveData();
             Rewarding = false;
         }
     }

@@ -546,6 +546,7 @@ namespace com.bribevex.Context.Game.Idiom
         {
             Singleton<UISignalManager>.Instance.OpenUISignal.Dispatch(new CommandParam() { UIName = UIDefine.Name.GameWin });            
             Model.SetLevelStarDictionary(Model.CurLevel);
+            Model.SetPassCount();
         }
 
         /// <summary>

@@ -975,7 +975,7 @@ namespace com.bribevex.Context.Game.Idiom
 
         public void SetPassCount()
         {
-            UnitySDKManager.Instance.GameRecord.Role.PassCount++;
+            UnitySDKManager.Instance.GameRecord.Role.PassCount = ++PassCount;
             UnitySDKManager.Instance.GameRecord.Save();
         }
         public void SetPassCountDailyMissionData(int index)
@@ -985,7 +985,7 @@ namespace com.bribevex.Context.Game.Idiom
         }
         public void SetUseItemCount()
         {
-            UnitySDKManager.Instance.GameRecord.Role.UseItemCount++;
+            UnitySDKManager.Instance.GameRecord.Role.UseItemCount = ++UseItemCount;
             UnitySDKManager.Instance.GameRecord.Save();
         }
 
