@@ -1,6 +1,7 @@
 // Stand-in for the Unity host (plain): builds what the game's scene holds, runs the frame loop at
 // 30 frames a second of game time and reads commands from standard input.
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using com.bribevex.Common;
@@ -89,7 +90,7 @@ namespace Player
             switch (words[0])
             {
                 case "wait":
-                    EngineHost.RunFor(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture), FrameTime);
+                    EngineHost.RunFor(float.Parse(words[1], CultureInfo.InvariantCulture), FrameTime);
                     return true;
                 case "click":
                     GameObject target = EngineHost.FindByPath(string.Join(" ", words.Skip(1)));
@@ -124,10 +125,15 @@ namespace Player
             return true;
         }
 
+        /// <summary>
+        /// A whole number is an int, one with a point a float ("50.0"), anything else a word.
+        /// </summary>
         private static object Param(string word)
         {
             int number;
-            return int.TryParse(word, out number) ? (object)number : word;
+            float real;
+            if (int.TryParse(word, out number)) return number;
+            return word.Contains('.') && float.TryParse(word, NumberStyles.Float, CultureInfo.InvariantCulture, out real) ? (object)real : word;
         }
 
         /// <summary>
