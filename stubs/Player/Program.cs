@@ -66,6 +66,7 @@ namespace Player
             GameObject board = new GameObject("GameController");
             Transform root = Child(board.transform, "Root");
             Child(board.transform, "Mask").gameObject.SetActive(false);
+            Child(board.transform, "GodMask").gameObject.SetActive(false);
             Child(board.transform, "Bg").gameObject.AddComponent<SpriteRenderer>();
             GameController controller = board.AddComponent<GameController>();
             controller.root = root;
@@ -73,6 +74,8 @@ namespace Player
             controller.BubblesLayer = Child(root, "Bubbles");
             controller.FramesLayer = Child(root, "Frames");
             controller.EffectsLayer = Child(root, "Effects");
+            // The pieces' prefab is not shipped; its placeholder gets the scale the game sizes the pieces' colliders by.
+            Resources.Load<GameObject>("Prefabs/Game3D/Element").transform.localScale = Vector3.one * Utils.BrickScale;
 
             new GameObject("GameRoot").AddComponent<GameRoot>();
         }
@@ -137,7 +140,8 @@ namespace Player
         {
             return string.Join("\n", EngineHost.DescribeScene().Split('\n')
                 .Where(l => l.StartsWith("UIRoot/") && (l.Contains("text=") || l.Split('/').Length == 2)
-                            || l.StartsWith("GameController/Root/") && l.Contains("sprite="))) + "\n";
+                            || l.StartsWith("GameController/Root/") && l.Contains("sprite=") && !l.EndsWith("sprite=")
+                            || l.StartsWith("GameController/Root/Bricks/") && l.Split('/').Length == 5)) + "\n";
         }
     }
 }

@@ -48,7 +48,8 @@ namespace com.bribevex.Context.Event
         /// <summary>Refresh the guide marks of elements; payload [int[] element ids].</summary>
         Game3D_GuideElementUpdate,
         Game3D_GuideDepend = Game3D_GuideElementUpdate,
-        Game3D_GuideCheckOver,
+        /// <summary>The guide is over; IdiomModel.CheckGuideStep fires it as (EventName)50.</summary>
+        Game3D_GuideCheckOver = 50,
 
         /// <summary>Mission progress; payload [MissionType, ...] as IdiomModel.MissionHandler reads it.</summary>
         Game3D_Mission,

@@ -64,9 +64,9 @@ namespace com.bribevex.Context.Game3D
         public override void DoDamage()
         {
             Transform tra;
-            // A random-coloured tap removes an arbitrary crayon; otherwise only a crayon whose
-            // name matches the tap colour is removed.
-            if (SingletonMonoBehaviour<GameController>.Instance.tapElementColor == ElementColor.Random)
+            // A tap of an explodable (Basic) removes an arbitrary crayon; otherwise only a crayon
+            // whose name matches the tap colour is removed.
+            if (SingletonMonoBehaviour<GameController>.Instance.tapElementColor == ElementColor.Basic)
             {
                 int index = Random.Range(0, crayonsTransform.childCount);
                 tra = crayonsTransform.GetChild(index);

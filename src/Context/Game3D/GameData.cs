@@ -243,7 +243,7 @@ namespace com.bribevex.Context.Game3D
                         break; 
                 }
                 // The effect is loaded and then attached to the new element.
-                RInstancePrefabLoader.Load("Prefabs/Effects/prefab/vfx_hecheng_daodan", true, SingletonMonoBehaviour<GameController>.Instance.EffectsLayer, (bool b, UnityEngine.Object o) =>
+                RInstancePrefabLoader.Load("Prefabs/Effects/prefab/vfx_hecheng_daodan.prefab", true, SingletonMonoBehaviour<GameController>.Instance.EffectsLayer, (bool b, UnityEngine.Object o) =>
                 {
                     GameObject go = o as GameObject;
                     go.transform.parent = newElement.transform;

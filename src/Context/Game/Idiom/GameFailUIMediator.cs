@@ -21,17 +21,11 @@ namespace com.bribevex.Context.Game.Idiom
                 { View.Exit, () =>
                     {
                         UISignalManager.CloseUISignal.Dispatch(View.UIName);
-                        // Removes its own entry while that entry is running, so a repeated tap
-                        // does not fire Exit again.
-                        ViewEventTriggerActions.Remove(View.Exit);
                         View.ExitEvent();
                     } }, 
                 {View.Restart, () =>
                     {
                         UISignalManager.CloseUISignal.Dispatch(View.UIName);
-                        // Restart also removes the Exit entry rather than its own, so Exit cannot
-                        // fire after a restart.
-                        ViewEventTriggerActions.Remove(View.Exit);
                         // Also closes the fill-in-the-blank puzzle screen before ExitEvent runs.
                         UISignalManager.CloseUISignal.Dispatch(UIDefine.Name.IdiomFillInTheBlank);
                         View.ExitEvent();

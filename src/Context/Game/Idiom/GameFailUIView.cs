@@ -99,13 +99,21 @@ namespace com.bribevex.Context.Game.Idiom
 
         private void GameWinInit()
         {
+            // The panel is kept and shown again in either mode, so each mode also shows its own
+            // parts and forgets the last choice of items.
+            Selecteds = new bool[3];
             if (ShowParams.GetParam<int>(0, -1) == 0)
             {
                 bg2.SetActive(false);
                 FailBG.SetActive(false);
+                BG.SetActive(true);
+                bg3.SetActive(true);
+                Exit.gameObject.SetActive(true);
+                isFail = false;
             }
             else
             {
+                FailBG.SetActive(true);
                 bg3.SetActive(false);
                 Exit.gameObject.SetActive(false);
                 BG.SetActive(false);
@@ -137,6 +145,7 @@ namespace com.bribevex.Context.Game.Idiom
             else
             {
                 GuideMask.SetActive(false);
+                Close.gameObject.SetActive(true);
                 Finger.SetActive(false);
                 FingerItem.SetActive(false);
                 Guide.SetActive(false);

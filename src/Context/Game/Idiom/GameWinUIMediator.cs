@@ -24,9 +24,7 @@ namespace com.bribevex.Context.Game.Idiom
 			ViewEventTriggerActions = new Dictionary<EventTriggerListener, Action>()
 			{
 				{View.Exit,()=>{
-				// Exit drops its own entry before running, so a second tap cannot start the return
-				// to the main screen twice.
-				this.ViewEventTriggerActions.Remove(View.Exit);
+				UISignalManager.CloseUISignal.Dispatch(View.UIName);
 				View.ExitEvent();
 				Singleton<EventRouterSingle>.Instance.Trigger(EventName.Game3D_Quit_Game);
 				}},

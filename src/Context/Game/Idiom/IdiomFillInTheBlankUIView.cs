@@ -317,14 +317,18 @@ namespace com.bribevex.Context.Game.Idiom
             StartGame();
             // The UFO skill reads its launch point from the third power-up button.
             Model.UFOPos = ItemsButton[2].transform.position;
+        }
 
-
-            // The skill end and trigger events are listened for here. This view does not stop
-            // listening for them in OnHide.
+        /// <summary>
+        /// The screen is kept once made and EventRouterSingle never drops a listener, so the skill
+        /// end and trigger events are listened for once, when the view wakes, not on every show.
+        /// </summary>
+        protected override void Awake()
+        {
+            base.Awake();
             Singleton<EventRouterSingle>.Instance.Listen(EventName.Game3D_GodSkillEnd, GodSkillEndHandler);
 
             Singleton<EventRouterSingle>.Instance.Listen(EventName.Game3D_GodSkillTrigger, GodSkillTriggerHandler);
-
         }
 
 
@@ -363,6 +367,9 @@ namespace com.bribevex.Context.Game.Idiom
             Singleton<IdiomModel>.Instance.CurMaxScore = Model.CurLevel * addScore;
         }
 
+        /// <summary>Start position and scale of the intro's banner, goal panel and goal icons.</summary>
+        private Vector3[][] flyStarts;
+
         public void InitTarget()
         {
             StartCoroutine(FlyOver(this.FlyBG));            
@@ -371,10 +378,19 @@ namespace com.bribevex.Context.Game.Idiom
         /// <summary>
         /// Intro sequence, about 4.2 s: the banner slides in, the goal icons fly to their slots in
         /// the top bar, and then the goal panel matching the goal count is filled and the guide
-        /// check starts. obj is destroyed at the end.
+        /// check starts. The screen is kept and shown again, so obj and the goal icons are not
+        /// destroyed at the end (the target mask hides them) and each intro puts them back where
+        /// the first one found them.
         /// </summary>
         IEnumerator FlyOver(GameObject obj)
         {
+            Transform[] parts = { obj.transform, ItemsBG.transform, Items[0].transform, Items[1].transform, Items[2].transform, Items[3].transform };
+            flyStarts = flyStarts ?? Array.ConvertAll(parts, part => new[] { part.position, part.localScale });
+            for (int i = 0; i < parts.Length; i++)
+            {
+                parts[i].position = flyStarts[i][0];
+                parts[i].localScale = flyStarts[i][1];
+            }
             FlyCat.SetActive(false);
             // The banner cat starts fully faded so the fade-in later in this sequence begins from
             // zero.
@@ -386,6 +402,7 @@ namespace com.bribevex.Context.Game.Idiom
             int leng = stageInfo.TargetId.Length;
             for (int i = 0; i < leng; i++)
             {
+                Items[i].SetActive(true);
                 Items_Text[i].text = stageInfo.TargetNum[i] + "";
                 string texName = ManagerMediator.DataManager.GetTableData<TableTemplateTarget>(stageInfo.TargetId[i]).TextureName;
                 var orderScale = Items_Icon[i].transform.localScale;
@@ -432,7 +449,6 @@ namespace com.bribevex.Context.Game.Idiom
             FlyCat.SetActive(false);
 
             obj.transform.DOMove(new Vector3(8f, 0, 0), 0.5f);
-            Destroy(obj, 0.5f);
             ManagerMediator.AudioManager.PlayAudio(AudioId.Start3);
 
             yield return new WaitForSeconds(0.8f);
@@ -513,9 +529,8 @@ namespace com.bribevex.Context.Game.Idiom
         }
 
         /// <summary>
-        /// Each goal icon wobbles at 1.5 s, then curves to its slot and shrinks at 2.9 s. It is
-        /// destroyed at the end of that one-second move, and a collect effect then plays at the
-        /// slot.
+        /// Each goal icon wobbles at 1.5 s, then curves to its slot and shrinks at 2.9 s. At the
+        /// end of that one-second move a collect effect plays at the slot.
         /// </summary>
         IEnumerator FlyTarget(GameObject obj, Vector3 pos)
         {
@@ -528,7 +543,6 @@ namespace com.bribevex.Context.Game.Idiom
             obj.transform.DOPath(new Vector3[] { pos2, pos }, 1f, PathType.CatmullRom, PathMode.Full3D, 10);
 
             obj.transform.DOScale(0.6f, 1f);
-            Destroy(obj, 1f);
 
             yield return new WaitForSeconds(1f);
             ManagerMediator.AudioManager.PlayAudio(AudioId.Start2);

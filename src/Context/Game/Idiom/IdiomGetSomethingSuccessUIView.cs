@@ -37,7 +37,11 @@ namespace com.bribevex.Context.Game.Idiom
         {
             base.InitAfterShow();
             // With item 11 held, only Ok shows. Without it, gold of 100 or more shows Buy and
-            // hides Video; less shows Video and hides Buy.
+            // hides Video; less shows Video and hides Buy. The dialog is kept and shown again, so
+            // all three are shown first.
+            Ok.gameObject.SetActive(true);
+            Buy.gameObject.SetActive(true);
+            Video.gameObject.SetActive(true);
             if (Model.GetItemsNumById(11) < 1)
             {
                 Ok.gameObject.SetActive(false);

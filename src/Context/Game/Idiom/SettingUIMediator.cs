@@ -45,9 +45,6 @@ namespace com.bribevex.Context.Game.Idiom
                 {    View.Exit1,()=>
                      {
                          UISignalManager.CloseUISignal.Dispatch(View.UIName);
-                          // Removes the quit handler after the first tap, so a second tap before
-                          // the panel closes cannot start the quit sequence again.
-                          ViewEventTriggerActions.Remove(View.Exit1);
                           View.Exit1Event();
                           Context.Event.EventRouterSingle.Instance.Trigger(Context.Event.EventName.Game3D_Quit_Game);
                      }

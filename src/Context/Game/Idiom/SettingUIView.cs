@@ -45,6 +45,7 @@ namespace com.bribevex.Context.Game.Idiom
             base.InitAfterShow();
             // Always reopens on the settings panel, even if it was closed while exit confirmation
             // was showing.
+            BG.SetActive(true);
             BG1.SetActive(false);
             SettingInit();
         }
