@@ -3,6 +3,8 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using com.bribevex.Common;
+using com.bribevex.Context;
+using com.bribevex.Context.UI;
 using com.bribevex.Context.Game;
 using UnityEngine;
 
@@ -59,6 +61,15 @@ namespace Game.Tests
             GameObject target = EngineHost.FindByPath(path);
             if (target == null || !EngineHost.Click(target)) throw new InvalidOperationException("nothing to click at " + path);
             Wait(0.5f);
+        }
+
+        /// <summary>
+        /// Opens a screen as a caller of OpenUISignal does and lets half a second pass.
+        /// </summary>
+        public static void Open(UIDefine.Name name, params object[] showParams)
+        {
+            Singleton<UISignalManager>.Instance.OpenUISignal.Dispatch(new OpenUICommand.CommandParam { UIName = name, ShowParams = showParams });
+            EngineHost.RunFor(0.5f);
         }
 
         public string Screen()

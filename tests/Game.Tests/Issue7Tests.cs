@@ -35,7 +35,7 @@ namespace Game.Tests
         {
             GameSession game = GameSession.Start();
 
-            Open(UIDefine.Name.DailySign);
+            GameSession.Open(UIDefine.Name.DailySign);
             game.Click(Sign);
             game.Wait(1f);
 
@@ -64,10 +64,10 @@ namespace Game.Tests
             Record.Save();
             game = game.Restart();
             // A reward shown earlier in the session: the cached GetItem then credits, and saves, at once.
-            Open(UIDefine.Name.GetItem, 0, 1, 10f);
+            GameSession.Open(UIDefine.Name.GetItem, 0, 1, 10f);
             game.Click("UIRoot/GetItemCanvas/GetItem/BG/Close");
 
-            Open(UIDefine.Name.DailySign);
+            GameSession.Open(UIDefine.Name.DailySign);
             game.Click(Sign);
             game.Wait(1f);
             Assert.Contains("GetItem/BG/Items/Item0/Value  text=\"500\"", game.Screen());
@@ -77,7 +77,7 @@ namespace Game.Tests
             Record.Role.LastSignTime = TwoDaysAgo;
             Record.Save();
             game = game.Restart();
-            Open(UIDefine.Name.DailySign);
+            GameSession.Open(UIDefine.Name.DailySign);
             game.Click(Sign);
             game.Wait(1f);
 
@@ -90,15 +90,15 @@ namespace Game.Tests
         public void ADailyMissionPaysOnceWhenDoneAndItsProgressSurvivesASave()
         {
             GameSession game = GameSession.Start();
-            Open(UIDefine.Name.DailyMission);
+            GameSession.Open(UIDefine.Name.DailyMission);
             game.Click(Mission0);
             Assert.Contains("Prompt/FlyingMessage  text=\"尚未完成任务\"", game.Screen());
             Assert.Equal(0, Model.Gold);
             game.Click("UIRoot/DailyMissionCanvas/DailyMission/Close");
 
-            Open(UIDefine.Name.IdiomFillInTheBlank);
+            GameSession.Open(UIDefine.Name.IdiomFillInTheBlank);
             WinLevel(game, 2);
-            Open(UIDefine.Name.DailyMission);
+            GameSession.Open(UIDefine.Name.DailyMission);
             Assert.Contains("DailyMission/Mission0/Text  text=\"通过1关(1/1)\"", game.Screen());
             game.Click(Mission0);
 
@@ -108,7 +108,7 @@ namespace Game.Tests
             Assert.Equal(1, Record.Role.PassCount);
             Assert.True(Record.Role.DailyMissionData[0]);
 
-            Open(UIDefine.Name.DailyMission);
+            GameSession.Open(UIDefine.Name.DailyMission);
             game.Click(Mission0);
             Assert.Contains("Prompt/FlyingMessage  text=\"已领取任务奖励\"", game.Screen());
             Assert.Equal(100, Model.Gold);
@@ -201,10 +201,5 @@ namespace Game.Tests
             return row.Find("Bottom/Middle/Slider/Progress").GetComponent<LinkImageText>().text;
         }
 
-        private static void Open(UIDefine.Name name, params object[] showParams)
-        {
-            Singleton<UISignalManager>.Instance.OpenUISignal.Dispatch(new CommandParam { UIName = name, ShowParams = showParams });
-            EngineHost.RunFor(0.5f);
-        }
     }
 }

@@ -127,7 +127,8 @@ namespace Game.Tests
         {
             GameSession game = GameSession.Start();
             RedPacketManager.Instance.SetPlayerMoney(1.5f);
-            Open(UIDefine.Name.IdiomFillInTheBlank);
+            GameSession.Open(UIDefine.Name.IdiomFillInTheBlank);
+            EngineHost.RunFor(2.5f);
 
             game.Click(Level + "RedPacket");
             Assert.Contains(Wallet + "CurMoney/Money  text=\"1.5元\"", game.Screen());
@@ -148,7 +149,8 @@ namespace Game.Tests
         {
             GameSession game = GameSession.Start();
             ActivityModel activity = Singleton<ActivityModel>.Instance;
-            Open(UIDefine.Name.IdiomFillInTheBlank);
+            GameSession.Open(UIDefine.Name.IdiomFillInTheBlank);
+            EngineHost.RunFor(2.5f);
 
             game.Click(Level + "Phone");
             Assert.NotNull(UI.GetActiveUI(UIDefine.Name.ChipMain));
@@ -168,12 +170,6 @@ namespace Game.Tests
             game.Wait(2f);
             Assert.Null(UI.GetActiveUI(UIDefine.Name.ChipMain));
             Assert.Contains("\"ShowVideoCount\":2", PlayerPrefs.GetString("ActivityModel_1", ""));
-        }
-
-        private static void Open(UIDefine.Name name)
-        {
-            Singleton<UISignalManager>.Instance.OpenUISignal.Dispatch(new CommandParam { UIName = name });
-            EngineHost.RunFor(3f);
         }
     }
 }

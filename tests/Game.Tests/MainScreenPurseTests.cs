@@ -33,7 +33,7 @@ namespace Game.Tests
 
             foreach (int type in new[] { 0, 1, 2 })
             {
-                Open(UIDefine.Name.VideoForItem, type);
+                GameSession.Open(UIDefine.Name.VideoForItem, type);
                 game.Click("UIRoot/VideoForItemCanvas/VideoForItem/Panel/GetTiLi");
             }
             Assert.Contains(Main + "Upper/Gold/Value  text=\"" + 200 * Rate + "\"", game.Screen());
@@ -124,12 +124,12 @@ namespace Game.Tests
             const string items = "UIRoot/GetItemCanvas/GetItem/BG/Items/Item";
 
             // The buy screen's video opens the popup with nothing in it.
-            Open(UIDefine.Name.GetItem);
+            GameSession.Open(UIDefine.Name.GetItem);
             Assert.False(EngineHost.FindByPath(items + "0").activeSelf);
             game.Click("UIRoot/GetItemCanvas/GetItem/BG/Close");
             game.Wait(3f);
 
-            Open(UIDefine.Name.IdiomGift);
+            GameSession.Open(UIDefine.Name.IdiomGift);
             game.Click("UIRoot/IdiomGiftCanvas/IdiomGift/OK");
 
             Assert.Equal(16, Model.GetItemsNumById(16));
@@ -137,7 +137,7 @@ namespace Game.Tests
             Assert.Equal(2, Model.GetItemsNumById(15));
             for (int i = 0; i < 3; i++) Assert.True(EngineHost.FindByPath(items + i).activeSelf);
 
-            Open(UIDefine.Name.GetItem, 0, (int)ItemType.GOLD, 50f);
+            GameSession.Open(UIDefine.Name.GetItem, 0, (int)ItemType.GOLD, 50f);
 
             Assert.Equal(50, Role.Gold);
             Assert.Equal(16, Model.GetItemsNumById(16));
@@ -178,7 +178,7 @@ namespace Game.Tests
             GameSession game = GameSession.Start();
             const string panel = "UIRoot/IdiomGetTiLiCanvas/IdiomGetTiLi/Panel/";
 
-            Open(UIDefine.Name.IdiomGetTiLi);
+            GameSession.Open(UIDefine.Name.IdiomGetTiLi);
             Assert.Contains(panel + "Content  text=\"已满\"", game.Screen());
             game.Click(panel + "GetTiLi/Image");
             Assert.Equal(30, Role.Energy);
@@ -187,17 +187,12 @@ namespace Game.Tests
             game.Wait(3f);
 
             Model.AddEnergy(-22);
-            Open(UIDefine.Name.IdiomGetTiLi);
+            GameSession.Open(UIDefine.Name.IdiomGetTiLi);
             game.Click(panel + "GetTiLi/Image");
 
             Assert.Equal(30, Role.Energy);
             Assert.Null(Singleton<UIModel>.Instance.GetActiveUI(UIDefine.Name.IdiomGetTiLi));
         }
 
-        private static void Open(UIDefine.Name name, params object[] showParams)
-        {
-            Singleton<UISignalManager>.Instance.OpenUISignal.Dispatch(new CommandParam { UIName = name, ShowParams = showParams });
-            EngineHost.RunFor(0.5f);
-        }
     }
 }

@@ -32,7 +32,7 @@ namespace Game.Tests
             GameSession game = GameSession.Start();
             UIModel ui = Singleton<UIModel>.Instance;
 
-            Open(UIDefine.Name.Help);
+            GameSession.Open(UIDefine.Name.Help);
             UIView help = ui.GetActiveUI(UIDefine.Name.Help).UIView;
             Assert.Equal(UIDefine.Name.Help, ui.ActiveUIViews[ui.ActiveUIViews.Count - 1].UIName);
 
@@ -40,7 +40,7 @@ namespace Game.Tests
             game.Wait(3f);
             Assert.Null(ui.GetActiveUI(UIDefine.Name.Help));
 
-            Open(UIDefine.Name.Help);
+            GameSession.Open(UIDefine.Name.Help);
             Assert.Same(help, ui.GetActiveUI(UIDefine.Name.Help).UIView);
         }
 
@@ -55,10 +55,5 @@ namespace Game.Tests
             Assert.True(EngineHost.QuitRequested);
         }
 
-        private static void Open(UIDefine.Name name, params object[] showParams)
-        {
-            Singleton<UISignalManager>.Instance.OpenUISignal.Dispatch(new CommandParam { UIName = name, ShowParams = showParams });
-            EngineHost.RunFor(0.5f);
-        }
     }
 }
