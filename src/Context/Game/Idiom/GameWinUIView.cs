@@ -67,9 +67,9 @@ namespace com.bribevex.Context.Game.Idiom
                 Items4_Icon[i].transform.localScale = Vector3.one * width / Items4_Icon[i].GetComponent<RectTransform>().sizeDelta.x;
             }
 
-            for (int i = count; i < 4; i++)
+            for (int i = 0; i < 4; i++)
             {
-                Items4[i].SetActive(false);
+                Items4[i].SetActive(i < count);
             }
             
             
@@ -99,10 +99,7 @@ namespace com.bribevex.Context.Game.Idiom
 
             for (int i = 0; i < 3; i++)
             {
-                if (i >= starCount)
-                {
-                    Star[i].SetActive(false);
-                }
+                Star[i].SetActive(i < starCount);
             }
             ManagerMediator.AudioManager.PlayAudio(AudioId.GameWinUI);
         }

@@ -488,9 +488,9 @@ namespace com.bribevex.Context.Game.Idiom
                         // at it. It has to be taken after the layout is switched on.
                         Model.TargetPos[i] = Camera.main.WorldToScreenPoint(this.Items4[i].transform.position);
                     }
-                    for (int i = leng; i < 4; i++)
+                    for (int i = 0; i < 4; i++)
                     {
-                        Items4Obj[i].gameObject.SetActive(false);
+                        Items4Obj[i].gameObject.SetActive(i < leng);
                     }
                 }
                 else
@@ -516,11 +516,11 @@ namespace com.bribevex.Context.Game.Idiom
                         RSpriteLoader.SetSprite(Items2[i], texName, false);
                         Model.TargetPos[i] = Camera.main.WorldToScreenPoint(this.Items2[i].transform.position);
                     }
-                    // Only the two-slot panel hides its unused second slot here. A missing third
-                    // or fourth slot is hidden in the branch above.
-                    for (int i = leng; i < 2; i++)
+                    // The two-slot panel shows its used slots and hides an unused second slot here;
+                    // the four-slot panel does the same in the branch above.
+                    for (int i = 0; i < 2; i++)
                     {
-                        Items2Obj[i].gameObject.SetActive(false);
+                        Items2Obj[i].gameObject.SetActive(i < leng);
                     }
                 }
             }

@@ -972,6 +972,7 @@ namespace com.bribevex.Context.Game.Idiom
             {
                 Level++;
             }
+            UnitySDKManager.Instance.GameRecord.Role.Level = Level;
             UnitySDKManager.Instance.GameRecord.Role.LevelStarDictionary = dictionary;
             UnitySDKManager.Instance.GameRecord.Save();
         }

@@ -15,7 +15,7 @@ namespace Game.Tests
     /// The broadcast bar: the client_guangbo rows of the default channel (1: 欢迎来到游戏,
     /// 2: 每日签到可领取奖励), each up for five seconds from when the first screen opens.
     /// </summary>
-    public class Issue10Tests
+    public class BroadcastBarTests
     {
         private const string Bar = "UIRoot/Prompt/GuangBoColumn";
 

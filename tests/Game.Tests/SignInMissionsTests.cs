@@ -19,7 +19,7 @@ namespace Game.Tests
     /// <summary>
     /// Daily sign-in, daily missions, achievements and the main screen's reward chests.
     /// </summary>
-    public class Issue7Tests
+    public class SignInMissionsTests
     {
         private const string Main = "UIRoot/IdiomMainCanvas/IdiomMain/";
         private const string Sign = "UIRoot/DailySignCanvas/DailySign/Panel/SignToday";

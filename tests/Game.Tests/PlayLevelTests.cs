@@ -11,7 +11,7 @@ using Screen = com.bribevex.Context.UI.UIDefine.Name;
 
 namespace Game.Tests
 {
-    public class Issue5Tests
+    public class PlayLevelTests
     {
         const string Hud = "UIRoot/IdiomFillInTheBlankCanvas/IdiomFillInTheBlank/";
         const string Panel = "UIRoot/GameFailCanvas/GameFail/";
@@ -107,6 +107,7 @@ namespace Game.Tests
             Assert.Equal(power.GetSkillEffect(), Board.EffectsLayer.GetComponentInChildren<SkillCollider>().skill);
         }
 
+        /// <summary>Level 1 won for one star, then level 2 (two targets) for three on the kept screens.</summary>
         [Fact]
         public void MeetingTheTargetsWinsAndSavesStarsAndNextLevel()
         {
@@ -119,18 +120,31 @@ namespace Game.Tests
                 Tap(game, Data.elements.Values.OfType<Brick>().OrderByDescending(b => b.Group.Count() > 1 ? b.Group.Elements.Count(e => e.Color == ElementColor.Red) : -1).First());
             }
             game.Wait(2);
+            Model.StepLeft = 0;
+            Model.CurScore = 200;
             game.Click(Hud + "OverMask/Continue");
-
             var win = (GameWinUIView)Singleton<UIModel>.Instance.GetActiveUI(Screen.GameWin).UIView;
-            Assert.Equal(3, win.Star.Count(star => star.activeSelf));
+            Assert.Equal(1, win.Star.Count(star => star.activeSelf));
             game.Click("UIRoot/GameWinCanvas/GameWin/BG/Exit");
             game.Wait(6);
             Assert.True(Open(Screen.IdiomMain));
             Assert.False(Open(Screen.GameWin) || Open(Screen.IdiomFillInTheBlank));
 
+            game.Click(Main + "Lower/MapButton");
+            Assert.Contains(Panel + "BG/bg3/Item1", game.Screen());
+            game.Click(Panel + "BG/Exit");
+            game.Wait(8);
+            Assert.Contains("Upper/Slider/target2/item1/text  text=\"15\"", game.Screen());
+            for (int i = 0; i < 20; i++) Model.CheckTarget(2);
+            for (int i = 0; i < 15; i++) Model.CheckTarget(3);
+            game.Wait(4);
+            game.Click(Hud + "OverMask/Continue");
+            Assert.Equal(3, win.Star.Count(star => star.activeSelf));
+            Assert.Equal(2, win.Items4.Count(item => item.activeSelf));
+
             game.Restart();
-            Assert.Equal(2, Model.Level);
-            Assert.Equal(3, ManagerMediator.GameRecord.Role.LevelStarDictionary[1]);
+            Assert.Equal(3, Model.Level);
+            Assert.Equal(new[] { 1, 3 }, new[] { 1, 2 }.Select(level => ManagerMediator.GameRecord.Role.LevelStarDictionary[level]));
         }
 
         [Fact]

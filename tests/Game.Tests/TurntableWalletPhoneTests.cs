@@ -15,7 +15,7 @@ using static com.bribevex.Context.UI.OpenUICommand;
 namespace Game.Tests
 {
     /// <summary>Turntable, red-packet wallet and phone-chip activity (issue 8).</summary>
-    public class Issue8Tests
+    public class TurntableWalletPhoneTests
     {
         private const string Turntable = "UIRoot/IdiomMainCanvas/IdiomMain/Upper/LeftLayout/TurntableBg/Turntable";
         private const string Wheel = "UIRoot/TurnTableCanvas/TurnTable/Panel/";
