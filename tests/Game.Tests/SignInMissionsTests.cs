@@ -5,12 +5,14 @@ using com.bribevex.Common;
 using com.bribevex.Context;
 using com.bribevex.Context.Event;
 using com.bribevex.Context.Game.Idiom;
+using com.bribevex.Context.Game.NewerRedCoin;
 using com.bribevex.Context.Game3D;
 using com.bribevex.Context.UI;
 using com.bribevex.SDK;
 using com.bribevex.SDK.Entity;
 using com.bribevex.SDK.UI;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using static com.bribevex.Context.UI.OpenUICommand;
 
@@ -27,6 +29,7 @@ namespace Game.Tests
         private const string AchievementList = "UIRoot/AchievementCanvas/Achievement/Center/ScrollView/Viewport/Content";
 
         private static IdiomModel Model => Singleton<IdiomModel>.Instance;
+        private static NewerRedCoinModel RedCoins => Singleton<NewerRedCoinModel>.Instance;
         private static GameRecord Record => UnitySingletonPersistent<UnitySDKManager>.Instance.GameRecord;
         private static long TwoDaysAgo => DateTimeOffset.Now.ToUnixTimeMilliseconds() - 2 * 86400000L;
 
@@ -143,6 +146,34 @@ namespace Game.Tests
             game.Restart();
             Assert.True(Record.Role.Achievements.Single(a => a.ID == 1).Received);
             Assert.True(Model.Achievements[2].Running);
+        }
+
+        [Fact]
+        public void ACashAchievementPaysItsAmountThroughGetRedCoin()
+        {
+            const string RedCoin = "UIRoot/GetRedCoinCanvas/GetRedCoin/Panel/";
+            GameSession game = GameSession.Start();
+            Record.Role.Achievements.Single(a => a.ID == 9).CurrentValue = 1;
+            Record.Save();
+            game = game.Restart();
+            game.Click(Main + "Upper/RightLayout/Task");
+            Assert.True(EngineHost.Click(Row("开箱达人").Find("Bottom/Right/Receive").gameObject));
+            game.Wait(0.5f);
+
+            int amount = int.Parse(EngineHost.FindByPath(RedCoin + "Money").GetComponent<Text>().text);
+            Assert.InRange(amount, 100, 400);
+            game.Click(RedCoin + "Get");
+            Assert.Null(Singleton<UIModel>.Instance.GetActiveUI(UIDefine.Name.GetRedCoin));
+            Assert.Equal(amount, RedCoins.playerInfo.longData.redPackCoin);
+            Assert.Contains($"NewerRedCoin/Money/Value  text=\"{amount}\"", game.Screen());
+
+            GameSession.Open(UIDefine.Name.GetRedCoin, 200, 2);
+            game.Click(RedCoin + "Get");
+            GameSession.Open(UIDefine.Name.GetRedCoin, 300, 3);
+            game.Click(RedCoin + "Close");
+            game.Restart();
+            Assert.Equal(amount + 200, RedCoins.playerInfo.longData.redPackCoin);
+            Assert.True(Record.Role.Achievements.Single(a => a.ID == 9).Received);
         }
 
         [Fact]

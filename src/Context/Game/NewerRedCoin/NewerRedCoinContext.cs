@@ -10,7 +10,7 @@ namespace com.bribevex.Context.Game.NewerRedCoin
 
     /// <summary>
     /// The red-coin context (the new player's red-packet coins): shares NewerRedCoinSignalManager
-    /// and NewerRedCoinModel with every context. It has no start work.
+    /// and NewerRedCoinModel with every context and gives GetRedCoin its mediator. It has no start work.
     /// </summary>
     public class NewerRedCoinContext : SignalMVCSContext<NewerRedCoinStartSignal>
     {
@@ -22,6 +22,8 @@ namespace com.bribevex.Context.Game.NewerRedCoin
         {
             InjectionBinder.Bind<NewerRedCoinSignalManager>().ToValue(NewerRedCoinSignalManager.Instance).CrossContext();
             InjectionBinder.Bind<NewerRedCoinModel>().ToValue(NewerRedCoinModel.Instance).CrossContext();
+
+            MediationBinder.Bind<GetRedCoinUIView>().To<GetRedCoinUIMediator>();
         }
     }
 }
