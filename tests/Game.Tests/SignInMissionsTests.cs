@@ -118,6 +118,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ABoosterALevelStartsWithCountsForTheUseItemMission()
+        {
+            GameSession game = GameSession.Start();
+            Model.Level = 7;
+            game.Click(Main + "Lower/MapButton");
+            game.Click("UIRoot/GameFailCanvas/GameFail/BG/bg4/Item0");
+            game.Click("UIRoot/GameFailCanvas/GameFail/BG/Exit");
+            game.Wait(8f);
+            foreach (string button in new[] { "IdiomFillInTheBlankCanvas/IdiomFillInTheBlank/Lower/Bg/Pause", "SettingCanvas/Setting/BG/Exit", "SettingCanvas/Setting/BG1/Exit" }) game.Click("UIRoot/" + button);
+            game.Wait(6f);
+
+            GameSession.Open(UIDefine.Name.DailyMission);
+            Assert.Contains("DailyMission/Mission2/Text  text=\"使用1次道具(1/1)\"", game.Screen());
+            game.Click("UIRoot/DailyMissionCanvas/DailyMission/Mission2/Button");
+            Assert.Equal(100, Model.Gold);
+            Assert.Equal(1, Record.Role.UseItemCount);
+        }
+
+        [Fact]
         public void AnAchievementProgressesFromAWinIsClaimedAndStartsTheNextOne()
         {
             GameSession game = GameSession.Start();

@@ -31,6 +31,8 @@ namespace Game.Tests
         public void ASpinTakesOneFromTheDayStopsOnAWeightedSlotAndGetItemPaysIt()
         {
             GameSession game = GameSession.Start();
+            // A seed whose spin pays gold, so the wheel's own gold label must follow.
+            UnityEngine.Random.InitState(1);
             int[] before = { Model.Gold, Model.SilverCoin, Model.GetItemsNumById(7) };
 
             game.Click(Turntable);
@@ -50,6 +52,7 @@ namespace Game.Tests
             int[] after = { Model.Gold, Model.SilverCoin, Model.GetItemsNumById(7) };
             int changed = row.ItemId == 1 ? 0 : row.ItemId == 17 ? 1 : 2;
             Assert.Equal(before[changed] + (int)row.Count, after[changed]);
+            Assert.Contains($"{Wheel}Gold/Value  text=\"{Model.Gold}\"", game.Screen());
         }
 
         [Fact]
@@ -109,6 +112,23 @@ namespace Game.Tests
             game.Click(Turntable);
 
             Assert.True(EngineHost.FindByPath(Wheel + "LeiJi/Button/LingQu").activeInHierarchy);
+        }
+
+        [Fact]
+        public void TheSpinsOfTheDayComeBackWhenTheClockPassesMidnight()
+        {
+            GameSession game = GameSession.Start();
+            Model.RemainTimesTurntable = 0;
+            Model.TurntableTimes = 10;
+            Model.SaveData();
+            var clock = ManagerMediator.SystemTimeManager;
+            clock.Tick((float)(SystemTimeManager.ToLocalDate(clock.ServerTime).AddDays(1) - DateTimeOffset.FromUnixTimeMilliseconds(clock.ServerTime).LocalDateTime).TotalSeconds + 1);
+            game.Wait(0.5f);
+
+            Assert.Equal(new[] { 10, 0 }, new[] { Model.RemainTimesTurntable, Model.TurntableTimes });
+            Assert.Equal(10, UnitySingletonPersistent<UnitySDKManager>.Instance.GameRecord.Role.RemainTimesTurntable);
+            game.Click(Turntable);
+            Assert.Contains(Wheel + "TurntableRemainTimes  text=\"10/10\"", game.Screen());
         }
 
         [Fact]

@@ -444,7 +444,10 @@ namespace com.bribevex.Context.Game.Idiom
                     for (int i = 0; i < 3; i++)
                     {
                         if (Selecteds[i])
+                        {
                             Model.SetItemsNum(ids[i], -1);
+                            Model.SetUseItemCount();
+                        }
                     }
                 });
             }, Singleton<IdiomModel>.Instance.LastLevelIsPass ? 0 : 0);

@@ -810,6 +810,7 @@ namespace com.bribevex.Context.Game.Idiom
             if (Model.GetItemsNumById(ids[usedItemId]) > 0)
             {
                 Model.SetItemsNum(ids[usedItemId], -1);
+                Model.SetUseItemCount();
             }
             GodItemSelected(false, -1);
             if (GuideInfo != null) {

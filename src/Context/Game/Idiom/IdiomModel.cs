@@ -490,8 +490,9 @@ namespace com.bribevex.Context.Game.Idiom
 
             LoadData();
             RedPckageInit();
-            // Saves again at each daily reset.
+            // At each daily reset the turntable's counts restart for the new day, then all is saved.
             ManagerMediator.DailyRefreshTimeManager.AddZeroObserver(() => {
+                InitTurntableTimes();
                 SaveData();
             });
             // The short sound group is muted while each clip is played once and unmuted
@@ -1105,6 +1106,7 @@ namespace com.bribevex.Context.Game.Idiom
             Singleton<IdiomSignalManager>.Instance.ViewSignalManager.IdiomFillInTheBlankUIRefreshSignal.Dispatch();
             Singleton<IdiomSignalManager>.Instance.ViewSignalManager.IdiomFillInTheBlankSuccessUIRefreshSignal.Dispatch();
             Singleton<IdiomSignalManager>.Instance.ViewSignalManager.IdiomCommonUIRefreshSignal.Dispatch();
+            Singleton<IdiomSignalManager>.Instance.ViewSignalManager.BallTurnSetGoldSignal.Dispatch();
         }
 
         #region Mission
