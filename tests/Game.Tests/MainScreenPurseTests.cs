@@ -13,8 +13,8 @@ using static com.bribevex.Context.UI.OpenUICommand;
 namespace Game.Tests
 {
     /// <summary>
-    /// Issue 4: the main screen and the player's purse (energy, coins, daily refresh, sound, video
-    /// and bubble rewards).
+    /// The main screen and the player's purse (energy, coins, daily refresh, sound, video and
+    /// bubble rewards).
     /// </summary>
     public class MainScreenPurseTests
     {

@@ -14,7 +14,7 @@ using static com.bribevex.Context.UI.OpenUICommand;
 
 namespace Game.Tests
 {
-    /// <summary>Turntable, red-packet wallet and phone-chip activity (issue 8).</summary>
+    /// <summary>Turntable, red-packet wallet and phone-chip activity.</summary>
     public class TurntableWalletPhoneTests
     {
         private const string Turntable = "UIRoot/IdiomMainCanvas/IdiomMain/Upper/LeftLayout/TurntableBg/Turntable";
