@@ -1009,6 +1009,7 @@ public class LinkList
             if(curState == LinkState.Vanish)
             {
                 throwLink(index);
+                index--;
             }
             else if(curState == LinkState.Available)
             {
@@ -1111,14 +1112,15 @@ public class ItemCache
 
     /// <summary>
     /// Chooses a random id that no neighbour of either endpoint already has. The partner endpoint
-    /// is left out, so nearby pairs do not share an id. Both patches are recorded under that id.
+    /// is left out, so nearby pairs do not share an id; when the neighbours hold every id, any id
+    /// is taken. Both patches are recorded under that id.
     /// </summary>
     public void fixLinkItem(LinkBoard linkBoard,Link link)
     {
         selectNeighborItems(linkBoard,link);
         buildSelectItems();
         int itemIndex = UnityEngine.Random.Range(0,selectItems.Count);
-        link.id = selectItems[itemIndex];
+        link.id = selectItems.Count > 0 ? selectItems[itemIndex] : randomItemId();
         List<LinkPatch> patches = patchesOfItems[link.id];
         {
             LinkPatch patch = linkBoard.getLinkPatchOfPoint(link.points[0]);

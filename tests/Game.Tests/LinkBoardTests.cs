@@ -71,6 +71,17 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void ABoardIsLaidWhenTheNeighboursHoldEveryItemId()
+        {
+            string[] pattern = { "......", ".####.", ".####.", "......" };
+            BarrierData barrier = Barrier(pattern, 3);
+            barrier.items = new[] { 1 };
+            var linkBoard = new LinkBoard();
+            linkBoard.initBoard(barrier);
+            Assert.All(linkBoard.board.Cast<LinkPatch>().Where(patch => patch.hasItem), patch => Assert.Equal(1, patch.itemId));
+        }
+
         [Theory]
         [InlineData(2, 2, 4, 2, true)]   // Straight, over the empty cell between them.
         [InlineData(2, 2, 5, 3, true)]   // One corner, at 2,3; the other corner, 5,2, is a tile.
