@@ -2,6 +2,7 @@ using System;
 using System.Threading;
 using System.Collections;
 using System.IO;
+using System.Runtime.ExceptionServices;
 using SevenZip;
 using SevenZip.Compression.LZMA;
 
@@ -30,6 +31,7 @@ namespace com.bribevex.Common
         public string InPath;
         public string OutPath;
         public ProgressDelegate ProgressDelegate;
+        public Exception Error;
     }
 
     public class LZMAFile
@@ -57,8 +59,8 @@ namespace com.bribevex.Common
                 ProgressDelegate = progressProxy
             };
             compressThread.Start(fileChange);
-            // The loop ends whether the work succeeded or failed, since errors are only logged on
-            // the worker thread.
+            // The loop ends whether the work succeeded or failed, since errors are only logged and
+            // kept on the worker thread.
             while (compressThread.IsAlive)
             {
                 yield return null;
@@ -70,16 +72,22 @@ namespace com.bribevex.Common
             yield return null;
         }
         /// <summary>
-        /// Blocking overload; the progress delegate runs on the calling thread.
+        /// Blocking overload; the progress delegate runs on the calling thread. A failure is thrown
+        /// to the caller.
         /// </summary>
         public static void Compress(string inpath, string outpath, ProgressDelegate progress)
         {
-            Compress(new FileChangeInfo
+            FileChangeInfo fileChange = new FileChangeInfo
             {
                 InPath = inpath,
                 OutPath = outpath,
                 ProgressDelegate = progress
-            });
+            };
+            Compress(fileChange);
+            if (fileChange.Error != null)
+            {
+                ExceptionDispatchInfo.Capture(fileChange.Error).Throw();
+            }
         }
         public static IEnumerator DeCompressAsync(string inpath,string outpath,ProgressDelegate progress)
         {
@@ -110,12 +118,17 @@ namespace com.bribevex.Common
         }
         public static void DeCompress(string inpath, string outpath, ProgressDelegate progress)
         {
-            DeCompress(new FileChangeInfo
+            FileChangeInfo fileChange = new FileChangeInfo
             {
                 InPath = inpath,
                 OutPath = outpath,
                 ProgressDelegate = progress
-            });
+            };
+            DeCompress(fileChange);
+            if (fileChange.Error != null)
+            {
+                ExceptionDispatchInfo.Capture(fileChange.Error).Throw();
+            }
         }
 
         /// <summary>
@@ -138,8 +151,8 @@ namespace com.bribevex.Common
                 // FileMode.Create fail.
                 PathUtils.DirectoryCreate(Path.GetDirectoryName(outPath),true);
                 Encoder encoder = new Encoder();
-                FileStream fileStreamOriginal = new FileStream(inPath, FileMode.Open);
-                FileStream fileStreamCompressed = new FileStream(outPath,FileMode.Create);
+                using FileStream fileStreamOriginal = new FileStream(inPath, FileMode.Open);
+                using FileStream fileStreamCompressed = new FileStream(outPath,FileMode.Create);
                 encoder.WriteCoderProperties(fileStreamCompressed);
                 fileStreamCompressed.Write(BitConverter.GetBytes(fileStreamOriginal.Length),0,8);
                 encoder.Code(fileStreamOriginal,fileStreamCompressed,fileStreamOriginal.Length,-1,progress);
@@ -150,11 +163,13 @@ namespace com.bribevex.Common
             catch (Exception ex)
             {
                 LogManager.LogException(ex);
+                fileChange.Error = ex;
             }
         }
 
         /// <summary>
-        /// An exception leaves the streams open and any partial output on disk; it is only logged.
+        /// An exception closes the streams, leaves any partial output on disk and is logged and kept
+        /// in fileChange.Error.
         /// </summary>
         private static void DeCompress(object obj)
         {
@@ -170,8 +185,8 @@ namespace com.bribevex.Common
             {
                 PathUtils.DirectoryCreate(Path.GetDirectoryName(outPath), true);
                 Decoder decompressProps = new Decoder();
-                FileStream fileStreamCompressed = new FileStream(inPath, FileMode.Open);
-                FileStream fileStreamDecompressed = new FileStream(outPath, FileMode.Create);
+                using FileStream fileStreamCompressed = new FileStream(inPath, FileMode.Open);
+                using FileStream fileStreamDecompressed = new FileStream(outPath, FileMode.Create);
                 byte[] decompressBytes = new byte[5];
                 // The 5 property bytes and the 8-byte length are read before decoding so the
                 // stream sits at the start of the compressed data.
@@ -190,6 +205,7 @@ namespace com.bribevex.Common
             catch (Exception ex)
             {
                 LogManager.LogException(ex);
+                fileChange.Error = ex;
             }
         }
     }

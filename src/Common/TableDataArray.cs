@@ -65,9 +65,13 @@ namespace com.bribevex.Common
                 catch (Exception e)
                 {
                     LogManager.LogException(e);
-                    // After an exception the rest of the slots are not skipped, so later columns
-                    // of the row may read misaligned cells.
-                    break;
+                    // The rest of the slots are skipped, so later columns of the row stay aligned.
+                    for (int k = i; k < _maxCount; k++)
+                    {
+                        _mapElement.SkipField(s, lineIndex);
+                    }
+
+                    return;
                 }
             }
         }

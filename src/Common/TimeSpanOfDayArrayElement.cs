@@ -25,7 +25,8 @@ namespace com.bribevex.Common
 
             Valid = true;
 
-            // TimeSpan.Parse throws on bad text; TableDataArray logs it and stops reading the row.
+            // TimeSpan.Parse throws on bad text; TableDataArray logs it and skips the
+            // remaining slots.
             TimeSpan = System.TimeSpan.Parse(TimeStr);
         }
 

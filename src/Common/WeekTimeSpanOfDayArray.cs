@@ -24,6 +24,7 @@ namespace com.bribevex.Common
                 Elements.Add(new WeekTimeSpanOfDayArrayElement()
                 {
                     IsWeek = false,
+                    Valid = true,
                     TimeSpan = element.TimeSpan,
                 });
             }

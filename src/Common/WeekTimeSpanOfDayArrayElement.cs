@@ -30,7 +30,8 @@ namespace com.bribevex.Common
 
             Valid = true;
             
-            // Parse throws on bad text; TableDataArray logs it and stops reading the row.
+            // Parse throws on bad text; TableDataArray logs it and skips the
+            // remaining slots.
             TimeSpan = System.TimeSpan.Parse(weekTimeSpanStr);
         }
 

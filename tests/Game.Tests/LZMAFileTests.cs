@@ -40,6 +40,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AFailedCompressOrDecompressIsThrownToTheCaller()
+        {
+            string packed = Path.Combine(dir, "sample.lzma");
+            Assert.Throws<FileNotFoundException>(() => LZMAFile.Compress(Path.Combine(dir, "missing.txt"), packed, null));
+
+            LZMAFile.Compress(DataFile("sample.txt"), packed, null);
+            byte[] packedBytes = File.ReadAllBytes(packed);
+            File.WriteAllBytes(packed, packedBytes[..(packedBytes.Length / 2)]);
+            string unpacked = Path.Combine(dir, "sample.txt");
+            Assert.ThrowsAny<Exception>(() => LZMAFile.DeCompress(packed, unpacked, null));
+        }
+
+        [Fact]
         public void DecompressesAFileMadeByXz()
         {
             // sample.txt.lzma was made by `xz --format=lzma -k sample.txt`: its header gives the

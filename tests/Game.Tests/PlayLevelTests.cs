@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using com.bribevex;
 using com.bribevex.Common;
+using com.bribevex.Context.Event;
 using com.bribevex.Context.Game.Idiom;
 using com.bribevex.Context.Game3D;
 using com.bribevex.Context.UI;
@@ -299,6 +300,18 @@ namespace Game.Tests
             Assert.False(Model.isSuc);
             for (int i = 0; i < 15; i++) Model.CheckTarget(3);
             Assert.True(Model.isSuc);
+        }
+
+        [Fact]
+        public void AListenerAddedWhileItsEventRunsLeavesTheOtherListenersRunning()
+        {
+            GameSession.Clear();
+            var router = Singleton<EventRouterSingle>.Instance;
+            int runs = 0;
+            router.Listen(EventName.Game3D_TargetClear, _ => router.Listen(EventName.Game3D_TargetClear, __ => runs += 10));
+            router.Listen(EventName.Game3D_TargetClear, _ => runs++);
+            router.Trigger(EventName.Game3D_TargetClear);
+            Assert.Equal(1, runs);
         }
 
         [Theory]

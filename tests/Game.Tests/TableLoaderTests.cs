@@ -68,6 +68,27 @@ namespace Game.Tests
             Assert.Equal(0f, f);
         }
 
+        [Fact]
+        public void ABadTimeCellSkipsTheArraysLastSlotsAndDailyTimesBecomeValidWeekEntries()
+        {
+            TableUnPacker unPacker = Unpacker(Table("times", "Id\tT1\tT2\tT3\tNext\n7\t08:00\tnoon\t10:00\tafter\n"));
+            unPacker.UnpackAll();
+            TableSerializer s = new TableSerializer("times", unPacker.TableContents[0], unPacker.StringCache);
+            int id = 0;
+            string next = null;
+            var times = new TimeSpanOfDayArray(3);
+
+            s.Parse(0, ref id);
+            times.MapData(s, 0);
+            s.Parse(0, ref next);
+
+            Assert.Equal("after", next);
+            Assert.Equal(new[] { new TimeSpan(8, 0, 0) }, times.Elements.ConvertAll(element => element.TimeSpan));
+            var week = new WeekTimeSpanOfDayArray(times);
+            Assert.All(week.Elements, element => Assert.True(element.Valid && !element.IsWeek));
+            Assert.Single(week.Elements);
+        }
+
         private static int CountLoadedTables(DataManager dataManager)
         {
             int count = 0;

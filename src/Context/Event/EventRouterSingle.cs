@@ -43,7 +43,7 @@ namespace com.bribevex.Context.Event
         {
             if (_map.ContainsKey(eventName))
             {
-                foreach (var action in _map[eventName])
+                foreach (var action in _map[eventName].ToArray())
                 {
                     // Callbacks without a target, such as static methods, are skipped, not
                     // invoked.

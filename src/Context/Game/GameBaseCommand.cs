@@ -115,7 +115,7 @@ namespace com.bribevex.Context.Game
             bool isMusicOn = ManagerMediator.GameRecord.System.IsMusicOn;
             bool isSoundEffectOn = ManagerMediator.GameRecord.System.IsSoundEffectOn;
             if(!isSoundEffectOn)ManagerMediator.AudioManager.StopAudio(AudioManager.AudioSetType.Short, null);
-            if (!isSoundEffectOn) ManagerMediator.AudioManager.StopAudio(AudioManager.AudioSetType.Music, null);
+            if (!isMusicOn) ManagerMediator.AudioManager.StopAudio(AudioManager.AudioSetType.Music, null);
 
             yield return null;
 

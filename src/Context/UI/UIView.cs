@@ -483,9 +483,8 @@ namespace com.bribevex.Context.UI
         }
 
         /// <summary>
-        /// With a group given, the buckets are cleared and only that group is kept, always in
-        /// bucket 0 whatever its type. With no group, all child TweenGroups are sorted into buckets
-        /// by type.
+        /// With a group given, the buckets are cleared and only that group is kept, in the bucket of
+        /// its type. With no group, all child TweenGroups are sorted into buckets by type.
         /// </summary>
         public void RefreshUIActorGroup(TweenGroup newGroup = null)
         {
@@ -517,12 +516,12 @@ namespace com.bribevex.Context.UI
                     return;
                 }
 
-                if (null == UIActorGroups[0])
+                if (null == UIActorGroups[(int) newGroup.UiActorGroupType])
                 {
-                    UIActorGroups[0] = new UIActorGroupList();
+                    UIActorGroups[(int) newGroup.UiActorGroupType] = new UIActorGroupList();
                 }
 
-                UIActorGroups[0].UIActorGroups.Add(newGroup);
+                UIActorGroups[(int) newGroup.UiActorGroupType].UIActorGroups.Add(newGroup);
             }
             else
             {

@@ -321,14 +321,14 @@ namespace com.bribevex.Context.Game.Activity
             }
             else if (Model.IsHaveVideoCount())
             {
-                // Debug builds skip the ad and grant the video draw directly.
+                // Debug builds skip the ad and grant the video draw directly, with no reward report.
                 if (NativeCodeGlobalInterface.IsDebug())
                 {
-                    ShowVideoChouJiang();
+                    ShowVideoChouJiangReward();
                 }
                 else if (IdiomSDKManager.isVideoReady())
                 {
-                    IdiomSDKManager.showVideo(ShowVideoChouJiangReward,ShowVideoFail);
+                    IdiomSDKManager.showVideo(ShowVideoChouJiang,ShowVideoFail);
                 }
                 else
                 {

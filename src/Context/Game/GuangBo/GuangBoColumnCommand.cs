@@ -44,8 +44,8 @@ namespace com.bribevex.Context.Game.GuangBo
                 tween.TweenData.To = new Vector4(0, 0, 0, 0);
                 tween.PerformActing();
 
-                // A listener is added on every run and never removed, so repeated broadcasts stack
-                // hide callbacks.
+                // The last run's listener is replaced, so each stop schedules one hide.
+                tween.OnStop.RemoveAllListeners();
                 tween.OnStop.AddListener(() => 
                 {
                     ManagerMediator.TaskQueueManager.DelayAction(() =>
