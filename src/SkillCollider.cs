@@ -178,13 +178,6 @@ public class SkillCollider : MonoBehaviour
                     Destroy(go, 1f);
                 }
             }, false);
-            for (int i = 0; i < elements.Count; i++)
-            {
-                if (elements[i] != null)
-                {
-                    StartCoroutine(DelayElementTrigger());
-                }
-            }
             if (skill == SkillEffect.Sphere)
             {
                 SingletonMonoBehaviour<GameController>.Instance.StartCoroutine(SingletonMonoBehaviour<GameController>.Instance.DelayElementTrigger(skill));

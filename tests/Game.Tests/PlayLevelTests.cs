@@ -303,6 +303,51 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AWinWithMoreMovesThanBricksTurnsEveryBrickIntoAMissile()
+        {
+            var game = Play(3);
+            int bricks = Data.elements.Values.OfType<Brick>().Count();
+            Model.StepLeft = bricks + 5;
+            for (int i = 0; i < 20; i++) { Model.CheckTarget(1); Model.CheckTarget(4); }
+            game.Wait(12);
+            Assert.Equal(5, Model.StepLeft);
+        }
+
+        [Fact]
+        public void EachStageRefillsWithItsOwnNonBrickTypes()
+        {
+            var game = GameSession.Start();
+            foreach (var (level, type) in new[] { (3, ElementType.Balloon), (4, ElementType.Doll) })
+            {
+                var stage = ManagerMediator.DataManager.GetTableData<TableTemplateStage>(level);
+                (stage.RateNewBrick, stage.GenNotBrickElements, stage.RateNewNotBrick) = (0, new[] { (int)type }, new[] { 100 });
+            }
+            Play(3, game);
+            Tap(game, Group(2, 4));
+            Assert.NotEmpty(Data.elements.Values.OfType<Balloon>());
+            Quit(game);
+            Play(4, game);
+            Tap(game, Group(2, 4));
+            Assert.NotEmpty(Data.elements.Values.OfType<Doll>());
+            Assert.Empty(Data.elements.Values.OfType<Balloon>());
+        }
+
+        [Fact]
+        public void ASecondDropKeepsThePieceFallingUntilItLands()
+        {
+            var game = Play(3);
+            var brick = Data.elements.Values.OfType<Brick>().First();
+            Vector3 start = brick.transform.position;
+            brick.DropTo(start + Vector3.up);
+            game.Wait(0.1f);
+            brick.DropTo(start);
+            EngineHost.RunFrame();
+            Assert.True(brick.HaveStatus(ElementStatus.Falling));
+            game.Wait(1);
+            Assert.False(brick.HaveStatus(ElementStatus.Falling));
+        }
+
+        [Fact]
         public void AListenerAddedWhileItsEventRunsLeavesTheOtherListenersRunning()
         {
             GameSession.Clear();

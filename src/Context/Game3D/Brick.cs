@@ -113,7 +113,6 @@ namespace com.bribevex.Context.Game3D
                     ManagerMediator.AudioManager.PlayAudio(AudioId.Combine, false);
 
                     Singleton<EventRouterSingle>.Instance.Trigger(EventName.Game_Idiom_MissionProgress, new ArrayList { MissionType.CombineBrick, Shape });
-                    ManagerMediator.AudioManager.PlayAudio(AudioId.Combine, false);
                     // Eliminates the group only after the power-up exists, from inside the combine
                     // callback.
                     Group.Eliminate();

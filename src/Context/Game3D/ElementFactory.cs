@@ -33,11 +33,11 @@ namespace com.bribevex.Context.Game3D
         /// <summary>随机导弹</summary>
         public static Element CreateRandomMissile(int id, Vector3 position, Transform parent = null, bool delayReplace = false)
         {
-            // Range(0,100) gives 0 to 99 and the test is <=, so horizontal wins rate+1 times in
-            // 100. For example, 30 gives 31%, and 99 or more always gives horizontal.
+            // Range(0,100) gives 0 to 99 and the test is <, so horizontal wins rate times in 100.
+            // For example, 30 gives 30%, 0 never and 100 always.
             var rate = UnityEngine.Random.Range(0, 100);
             var rateMissileHorizon = Singleton<GameData>.Instance.StageInfo.RateMissileHorizon;
-            if (rate <= rateMissileHorizon)
+            if (rate < rateMissileHorizon)
             {
                 return CreateHorizonMissile(id, position, parent, delayReplace);
             }

@@ -65,7 +65,8 @@ namespace com.bribevex.Context.Game3D
 		public override void AfterGroupFullFill()
 		{
 			// The hint effect shows only for groups of two or more. Because it loads
-			// asynchronously, a fast regroup can still see GroupEffect as null.
+			// asynchronously, a fast regroup can still see GroupEffect as null; a load that lands
+			// after another, or after the group fell below two, is dropped.
 			if (Group.Count() > 1)
 			{
 				//播放特效表示可以合体
@@ -74,7 +75,11 @@ namespace com.bribevex.Context.Game3D
 					RInstancePrefabLoader.Load("Prefabs/Effects/prefab/vfx_zuhetishi.prefab", true,
 						SingletonMonoBehaviour<GameController>.Instance.EffectsLayer, (ok, go1) =>
 						{
-							if (ok)
+							if (ok && (GroupEffect != null || Group.Count() <= 1))
+							{
+								Destroy((GameObject) go1);
+							}
+							else if (ok)
 							{
 								GroupEffect = (GameObject) go1;
 								GroupEffect.transform.parent = transform;

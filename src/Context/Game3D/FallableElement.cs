@@ -11,6 +11,7 @@ namespace com.bribevex.Context.Game3D
 	public abstract class FallableElement : Element, IDropAble
 	{
 		protected Tweener mTweener;
+		protected Coroutine mDelay;
 		
 		public virtual void DropTo(Vector3 position, bool isNew = false)
 		{
@@ -27,13 +28,14 @@ namespace com.bribevex.Context.Game3D
 			}
 			Status |= ElementStatus.Falling;
 
-			// Kill the previous tween so two moves do not fight over the position.
+			// Kill the previous tween and its wait so two moves do not fight over the position.
 			if (mTweener!=null)
 			{
 				mTweener.Kill();
+				StopCoroutine(mDelay);
 			}
 			mTweener = transform.DOMove(FixPosition(position), duration);
-			StartCoroutine(Delay());
+			mDelay = StartCoroutine(Delay());
 		}
 
 		protected virtual IEnumerator Delay()

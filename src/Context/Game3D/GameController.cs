@@ -410,7 +410,8 @@ namespace com.bribevex.Context.Game3D
         }
         bool ClickOnUI()
         {
-            return EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId);
+            // A mouse click has no touch to read; the mouse pointer is asked instead.
+            return Input.touchCount > 0 ? EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId) : EventSystem.current.IsPointerOverGameObject();
         }
 
         /// <summary>
@@ -906,8 +907,9 @@ namespace com.bribevex.Context.Game3D
                 }
             }
             List<Element> TargetElements = new List<Element>();
-            // Each pick is removed from the pool, so no brick is chosen twice.
-            for (int i = 0; i < count; i++)
+            // Each pick is removed from the pool, so no brick is chosen twice; picking stops when no
+            // brick is left.
+            for (int i = 0; i < count && bricks.Count > 0; i++)
             {
                 int index = Random.Range(0, bricks.Count);
                 TargetElements.Add(bricks[index]);

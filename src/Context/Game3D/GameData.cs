@@ -68,8 +68,7 @@ namespace com.bribevex.Context.Game3D
             }
 
             // The type and rate tables are built once on first use and then cached in static
-            // lists. Reset clears the colour cache but not this one, so the first stage's types
-            // stay for later stages.
+            // lists until Reset clears them for the next stage.
             if (UsableType.Count == 0)
             {
                 var Arr1 = StageInfo.GenNotBrickElements;
@@ -183,10 +182,11 @@ namespace com.bribevex.Context.Game3D
         {
             GameController = gameController;
             StageInfo = stageInfo;
-            // Only the colour cache is cleared per stage. The type cache in UsableType is left as
-            // it was.
+            // The colour and type caches are cleared per stage.
             GameData.UsableColors.Clear();
             GameData.UsableColorRate.Clear();
+            GameData.UsableType.Clear();
+            GameData.UsableTypeRate.Clear();
             elements.Clear();
             _bubbles.Clear();
             // The order matters. Positions must exist before InitData creates tiles at them, and
@@ -1394,8 +1394,8 @@ namespace com.bribevex.Context.Game3D
                     var brickNeigbours = allJelly[r].GetNeighboursByType<Brick>();
                     int brickNeigboursCount = brickNeigbours.Count();
                     r = UnityEngine.Random.Range(0, brickNeigboursCount);
-                    // The chosen jelly may have only blank neighbours. In that case the brick list
-                    // is empty and this index fails.
+                    // The list holds blank neighbours too, so a jelly next to blanks only spreads
+                    // into a blank.
                     int newJellyPos = brickNeigbours[r];
 
                     ElementFactory.Create(newJellyPos, new ElementConfig(ElementType.Jelly), _positions[newJellyPos], this.GameController.root);
