@@ -164,6 +164,7 @@ namespace Game.Tests
                 Assert.Equal(i < 3 ? 5 : 0, Model.StepLeft);
                 if (i < 3) continue;
                 Assert.Contains("FailBG/Text  text=\"第2关\"", game.Screen());
+                if (i == 3) EngineHost.Click(EngineHost.FindByPath(Panel + "FailBG/Restart"));
                 game.Click(Panel + (i == 3 ? "FailBG/Restart" : "FailBG/Close"));
                 game.Wait(8);
                 if (i == 3)
@@ -211,8 +212,10 @@ namespace Game.Tests
             }
             string board = Colors();
             game.Click(Hud + "Lower/Bg/Item3/Icon");
+            game.Click(Hud + "Lower/Bg/Item2/Icon");
             Tap(game, At(3, 3));
             Assert.Equal(1, Model.GetItemsNumById(3));
+            Assert.Equal(1, Model.GetItemsNumById(10));
             Assert.Equal(30, Model.StepLeft);
             Assert.NotEqual(board, Colors());
 

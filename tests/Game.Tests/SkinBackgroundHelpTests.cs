@@ -85,6 +85,21 @@ namespace Game.Tests
             Assert.Equal(100, Model.Gold);
         }
 
+        [Fact]
+        public void TheEntryTipShowsAndAFreeThemeAfterAPricedOneHidesThePrice()
+        {
+            GameSession game = GameSession.Start();
+            Model.AddItem((int)ItemType.GOLD, 2000);
+
+            GameSession.Open(UIDefine.Name.Table, 4, 0);
+            var view = (TableUIView)Singleton<UIModel>.Instance.GetActiveUI(UIDefine.Name.Table).UIView;
+            Assert.True(view.Tips.activeSelf);
+            Assert.Contains(Table + "Down/Open/UnLock/Text  text=\"2000\"", game.Screen());
+            Swipe(view.Quit, 100, 700);
+            Assert.DoesNotContain(Table + "Down/Open/", game.Screen());
+            Assert.True(view.UnlockFree.gameObject.activeSelf);
+        }
+
         [Theory]
         [InlineData(1, "到达第5关解锁\\n(0/5)")]
         [InlineData(2, "使用300金币购买")]

@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.Networking (plain, for running the game without Unity): there is no network, so every request ends in a network error.
 namespace UnityEngine.Networking
 {
-    public class UnityWebRequest
+    public class UnityWebRequest : System.IDisposable
     {
         public UnityWebRequest(string url)
         {
@@ -13,6 +13,11 @@ namespace UnityEngine.Networking
         public bool isNetworkError { get; private set; }
         public bool isHttpError => false;
         public string error { get; private set; }
+
+        /// <summary>Nothing is held, so nothing is released.</summary>
+        public void Dispose()
+        {
+        }
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {

@@ -16,28 +16,25 @@ namespace com.bribevex.Context.Game.Idiom
         public override void OnRegister()
         {
             View.OnClickSignal.AddListener(OnClick);
-            // Each listener is the key of its action, so one button cannot appear twice.
+            // Each listener is the key of its action, so one button cannot appear twice. The view's
+            // methods play the button sound themselves.
             ViewEventTriggerActions =
                 new System.Collections.Generic.Dictionary<EventTriggerListener, Action>
                 {
                     {View.Left, () =>
                     {
-                        ManagerMediator.AudioManager.PlayAudio(AudioId.Button, false);
                         View.FastBrowes(false);
                     }},
                     {View.Right, () =>
                     {
-                        ManagerMediator.AudioManager.PlayAudio(AudioId.Button, false);
                         View.FastBrowes(true);
                     }},
                     {View.UnLock, () =>
                     {
-                        ManagerMediator.AudioManager.PlayAudio(AudioId.Button, false);
                         View.UnLockEvent();
                     }},
                     {View.UnlockFree, () =>
                     {
-                        ManagerMediator.AudioManager.PlayAudio(AudioId.Button, false);
                         View.UnLockEvent();
                     }},
                     {View.StartBtn, () =>

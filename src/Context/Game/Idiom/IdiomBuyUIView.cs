@@ -88,11 +88,22 @@ namespace com.bribevex.Context.Game.Idiom
 			AllSDKManager.RewardReport("rewardSuccess", "buyEquip");
 			Singleton<UISignalManager>.Instance.CloseUISignal.Dispatch(UIName);
 			
-			// The reward screen opens with no params, so each slot reads -1 and is hidden.
+			// The reward screen gets a leading 0, then the row's (item id, count) pairs, which it
+			// credits. With no row it opens with no params, so each slot reads -1 and is hidden.
 			Context.UI.OpenUICommand.CommandParam param = new Context.UI.OpenUICommand.CommandParam
 			{
 				UIName = UI.UIDefine.Name.GetItem
 			};
+			if (_itemBuyTableRow != null)
+			{
+				List<object> awards = new List<object> { 0 };
+				for (int i = 0; i < _itemBuyTableRow.ItemIds.Length; i++)
+				{
+					awards.Add(_itemBuyTableRow.ItemIds[i]);
+					awards.Add((float)_itemBuyTableRow.ItemNums[i]);
+				}
+				param.ShowParams = awards.ToArray();
+			}
 			Singleton<UISignalManager>.Instance.OpenUISignal.Dispatch(param);
 		}
 

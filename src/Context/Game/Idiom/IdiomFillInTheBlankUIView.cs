@@ -259,6 +259,7 @@ namespace com.bribevex.Context.Game.Idiom
 
         bool resetRed = false; //重置红包
         int usedItemId = 0; //正在使用的道具
+        int buyItemId = 0; //正在购买的道具
         bool godState = false;
         public TableTemplateGuide GuideInfo;
         public TableTemplateStage stageInfo = null;
@@ -782,15 +783,19 @@ namespace com.bribevex.Context.Game.Idiom
                 }
                 else
                 {
-                    // The mask and effect are removed only after the slide-out ends. Turning the
-                    // skill back on within 0.5 s can have this callback hide the new panel.
+                    // The mask and this selection's effect are removed only after the slide-out
+                    // ends. Turning the skill back on within 0.5 s keeps the new panel and masks.
+                    GameObject selected = godItemSelected;
                     GodDesc.transform.DOLocalMoveY(220, 0.5f).OnComplete(() =>
                     {
-                        SingletonMonoBehaviour<GameController>.Instance.transform.Find("GodMask").gameObject.SetActive(false);
-                        LowMask.SetActive(false);
-                        GodDesc.SetActive(false);
-                        if (godItemSelected != null) {
-                            Destroy(godItemSelected);
+                        if (!godState)
+                        {
+                            SingletonMonoBehaviour<GameController>.Instance.transform.Find("GodMask").gameObject.SetActive(false);
+                            LowMask.SetActive(false);
+                            GodDesc.SetActive(false);
+                        }
+                        if (selected != null) {
+                            Destroy(selected);
                         }
                     });
 
@@ -1045,8 +1050,8 @@ namespace com.bribevex.Context.Game.Idiom
         }
 
         public void BuyReward() {
-            // Adds one item to the slot picked last in ItemsEvent.
-            Model.SetItemsNum(ids[usedItemId], 1);
+            // Adds one item to the empty slot pressed last in ItemsEvent.
+            Model.SetItemsNum(ids[buyItemId], 1);
             SetItem();
         }
 
@@ -1059,12 +1064,14 @@ namespace com.bribevex.Context.Game.Idiom
             if (IsGameOver()) {
                 return;
             }
-            usedItemId = id;
+            // An empty slot is bought into without changing the slot whose skill may be targeting.
             if (Model.GetItemsNumById(ids[id]) <= 0)
             {
+                buyItemId = id;
                 BuyVideoEvent();
                 return;
             }
+            usedItemId = id;
             if (godState)
             {
                 if(GuideInfo != null)

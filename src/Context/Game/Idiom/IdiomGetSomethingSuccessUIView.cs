@@ -63,7 +63,6 @@ namespace com.bribevex.Context.Game.Idiom
 
         public void VideoEvent()
         {
-            ManagerMediator.AudioManager.PlayAudio(AudioId.Button);
             // Debug builds and IsAllNotHave grant the reward without showing a video.
             if (Debug.isDebugBuild || Singleton<IdiomModel>.Instance.IsAllNotHave)
             {

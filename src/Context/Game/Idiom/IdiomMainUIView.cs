@@ -759,6 +759,8 @@ namespace com.bribevex.Context.Game.Idiom
 
 		void LightAni()
 		{
+			// A loop left from an earlier show is stopped first, so one loop turns the light.
+			ManagerMediator.TaskQueueManager.StopGroup("LightMainAni");
 			ManagerMediator.TaskQueueManager.LoopAction(delegate
 			{
 				// Each 0.1 s tick turns the light 15 degrees; 24 steps make one full turn in 2.4 s
@@ -833,6 +835,8 @@ namespace com.bribevex.Context.Game.Idiom
 				var acts = new[]{"xiaochu", "lianji", "texiao"};
 				for (int i = 0; i < len; i++)
 				{
+					// The callbacks keep their own copy of the star's slot; they run after the loop.
+					int slot = i;
 					RInstancePrefabLoader.Load("Prefabs/Effects/prefab/vfx_zhujiemian_xinxin.prefab", true, GameController.Instance.EffectsLayer,
 						(ok, go) =>
 						{
@@ -848,7 +852,7 @@ namespace com.bribevex.Context.Game.Idiom
 								}
 								else
 								{
-									obj.transform.position = StarPos[i].position;
+									obj.transform.position = StarPos[slot].position;
 								}
 								// count moves on only inside the load callback, so each loaded
 								// star plays the next mascot act in turn; more than three stars
@@ -861,7 +865,7 @@ namespace com.bribevex.Context.Game.Idiom
 									{
 										// The pickup sound id rises with the star's slot, starting
 										// at 200030 for the first star.
-										ManagerMediator.AudioManager.PlayAudio((AudioId)(200030 + i));
+										ManagerMediator.AudioManager.PlayAudio((AudioId)(200030 + slot));
 										RInstancePrefabLoader.Load("Prefabs/Effects/prefab/vfx_xinxinjiangli_shouji.prefab", true, GameController.Instance.EffectsLayer,
 											(ok2, go2) =>
 											{
@@ -1161,8 +1165,8 @@ namespace com.bribevex.Context.Game.Idiom
 			tween.TweenData.From = startPos;
 			tween.TweenData.To = endPos;
 			tween.PerformActing();
-			// A new listener is added on every move, so the hide handler runs once for each
-			// earlier call too.
+			// The last move's listener is replaced, so the hide handler runs once per move.
+			tween.OnStop.RemoveAllListeners();
 			tween.OnStop.AddListener(delegate { GameObjectHelper.SetActiveSilent(tween.gameObject, false); });
 		}
 
@@ -1439,6 +1443,7 @@ namespace com.bribevex.Context.Game.Idiom
 				HeadIcon.sprite = spriteFromTexture;
 				Singleton<NewerRedCoinModel>.Instance.SetIsNeedInit(1);
 			}
+			webRequest.Dispose();
 		}
 
 		public void CashBtnEvent()

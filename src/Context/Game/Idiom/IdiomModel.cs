@@ -114,16 +114,15 @@ namespace com.bribevex.Context.Game.Idiom
                     Singleton<IdiomSignalManager>.Instance.ViewSignalManager.IdiomFillInTheBlankUIRefreshSignal.Dispatch();
                     if (CollectGo[i] == null)
                     {
+                        // The callback keeps its own copy of the slot index, so a load that
+                        // completes after the loop has moved on still writes to its own slot.
+                        int slot = i;
                         RInstancePrefabLoader.Load("Prefabs/Effects/prefab/vfx_mofadai_shouji.prefab", true, GameController.Instance.EffectsLayer, (ok, go1) =>
                         {
                             if (ok)
                             {
-                                // The callback captures the loop variable i; with a for loop
-                                // declared by var i, every lambda shares one i, so a load that
-                                // completes after the loop has moved on writes to whatever index i
-                                // holds then.
-                                CollectGo[i] = (GameObject)go1;
-                                CollectGo[i].transform.position = Utils.GetFlyPositionByTargetId(id);
+                                CollectGo[slot] = (GameObject)go1;
+                                CollectGo[slot].transform.position = Utils.GetFlyPositionByTargetId(id);
                             }
                         }, false);
 

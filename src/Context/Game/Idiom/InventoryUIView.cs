@@ -81,7 +81,8 @@ namespace com.bribevex.Context.Game.Idiom
                 autoInjectUIView.Refresh(this, ScrollRect, key, value);
             }
 
-            // Each refresh creates a new Tips holder; ClearTips only acts on the newest one.
+            // Each refresh replaces the Tips holder, with any tip in it; ClearTips acts on the newest one.
+            if (Tips != null) Destroy(Tips);
             Tips = new GameObject("Tips");
             Tips.transform.parent = transform;
             Tips.transform.localScale = Vector3.one;

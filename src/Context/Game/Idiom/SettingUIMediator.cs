@@ -46,7 +46,6 @@ namespace com.bribevex.Context.Game.Idiom
                      {
                          UISignalManager.CloseUISignal.Dispatch(View.UIName);
                           View.Exit1Event();
-                          Context.Event.EventRouterSingle.Instance.Trigger(Context.Event.EventName.Game3D_Quit_Game);
                      }
                 },  
                  {    View.Sound,()=>

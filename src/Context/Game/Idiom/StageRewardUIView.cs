@@ -105,7 +105,10 @@ namespace com.bribevex.Context.Game.Idiom
         {
             RewardButtonGo.SetActive(false);
             RewardGo.SetActive(true);
-            kcDog.transform.GetChild(0).GetComponent<SkeletonAnimation>().state.SetAnimation(0, "texiao", false);
+            // The chest model loads on show; before it is there (or when its load failed) only its
+            // animation is left out.
+            if (kcDog != null)
+                kcDog.transform.GetChild(0).GetComponent<SkeletonAnimation>().state.SetAnimation(0, "texiao", false);
             // The three waits space the card sounds to the chest animation, about 0.36, 0.9 and
             // 1.44 seconds in.
             yield return new WaitForSeconds(0.36f);

@@ -180,7 +180,6 @@ namespace com.bribevex.Context.Game.Idiom
             var tableDate =
                 ManagerMediator.DataManager.GetTableData<TableTemplateLock>(localIds[_selectIndex]);
             UnlockFree.gameObject.SetActive(false);
-            Tips.SetActive(false);
             // An owned theme needs no unlock controls. Start appears only when this theme is not
             // already the applied one.
             if (Model.HaveTable.Contains(_selectIndex))
@@ -198,11 +197,12 @@ namespace com.bribevex.Context.Game.Idiom
                 // between a free claim and a priced unlock, where only Type 2 shows a price.
                 if (have)
                 {
-                    // Free unlock: the lock tip is hidden and replaced by the claim banner and
-                    // button.
+                    // Free unlock: the lock tip and a priced unlock left from the last theme are
+                    // hidden and replaced by the claim banner and button.
                     if (tableDate.Type != 2)
                     {
                         UnOpen.SetActiveSilent(false);
+                        Open.SetActiveSilent(false);
                         Tips.SetActive(true);
                         UnlockFree.gameObject.SetActive(true);
                         TipsText.text = "恭喜获得新的背景！点击“免费解锁”领取！";

@@ -81,8 +81,6 @@ namespace com.bribevex.Context.Game.Idiom
 
         public void VideoEvent()
         {
-            ManagerMediator.AudioManager.PlayAudio(AudioId.Button);
-
             if (UnityEngine.Debug.isDebugBuild || Singleton<IdiomModel>.Instance.IsAllNotHave)
             {
                 Reward();
