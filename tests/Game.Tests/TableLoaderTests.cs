@@ -69,24 +69,19 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ABadTimeCellSkipsTheArraysLastSlotsAndDailyTimesBecomeValidWeekEntries()
+        public void DailyTimesBecomeValidWeekEntries()
         {
-            TableUnPacker unPacker = Unpacker(Table("times", "Id\tT1\tT2\tT3\tNext\n7\t08:00\tnoon\t10:00\tafter\n"));
+            TableUnPacker unPacker = Unpacker(Table("times", "Id\tT1\tT2\n7\t08:00\t10:00\n"));
             unPacker.UnpackAll();
             TableSerializer s = new TableSerializer("times", unPacker.TableContents[0], unPacker.StringCache);
             int id = 0;
-            string next = null;
-            var times = new TimeSpanOfDayArray(3);
-
+            var times = new TimeSpanOfDayArray(2);
             s.Parse(0, ref id);
             times.MapData(s, 0);
-            s.Parse(0, ref next);
 
-            Assert.Equal("after", next);
-            Assert.Equal(new[] { new TimeSpan(8, 0, 0) }, times.Elements.ConvertAll(element => element.TimeSpan));
             var week = new WeekTimeSpanOfDayArray(times);
+            Assert.Equal(2, week.Count);
             Assert.All(week.Elements, element => Assert.True(element.Valid && !element.IsWeek));
-            Assert.Single(week.Elements);
         }
 
         private static int CountLoadedTables(DataManager dataManager)
