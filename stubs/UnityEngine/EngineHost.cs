@@ -125,13 +125,24 @@ namespace UnityEngine
         /// <summary>
         /// Delivers pointer down, up and click to an active object, each to the nearest object up from it that handles it
         /// (IPointerDownHandler/IPointerUpHandler/IPointerClickHandler, which Button and Toggle are), like Unity's bubbling.
-        /// False when the object is inactive or nothing handled the click.
+        /// False when the object is inactive, sits under a CanvasGroup that does not block raycasts (Unity's raycaster
+        /// skips it), or nothing handled the click.
         /// </summary>
         public static bool Click(GameObject go)
         {
             if (go == null || !go.activeInHierarchy)
             {
                 return false;
+            }
+            for (var t = go.transform; t != null; t = t.parent)
+            {
+                foreach (var c in t.gameObject.Components)
+                {
+                    if (c is CanvasGroup group && group.enabled && !group.blocksRaycasts)
+                    {
+                        return false;
+                    }
+                }
             }
             var pos = (Vector2)go.transform.position;
             var data = new PointerEventData(EventSystem.current)

@@ -164,8 +164,9 @@ namespace Game.Tests
                 Assert.Equal(i < 3 ? 5 : 0, Model.StepLeft);
                 if (i < 3) continue;
                 Assert.Contains("FailBG/Text  text=\"第2关\"", game.Screen());
-                if (i == 3) EngineHost.Click(EngineHost.FindByPath(Panel + "FailBG/Restart"));
-                game.Click(Panel + (i == 3 ? "FailBG/Restart" : "FailBG/Close"));
+                var button = EngineHost.FindByPath(Panel + (i == 3 ? "FailBG/Restart" : "FailBG/Close"));
+                Assert.True(EngineHost.Click(button));
+                if (i == 3) Assert.False(EngineHost.Click(button));
                 game.Wait(8);
                 if (i == 3)
                 {

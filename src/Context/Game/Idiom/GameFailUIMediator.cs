@@ -20,14 +20,11 @@ namespace com.bribevex.Context.Game.Idiom
             ViewEventTriggerActions = new System.Collections.Generic.Dictionary<EventTriggerListener , System.Action>() {
                 { View.Exit, () =>
                     {
-                        // A second tap while the popup closes finds it closed and does nothing.
-                        if (Common.Singleton<UIModel>.Instance.GetActiveUI(View.UIName) == null) return;
                         UISignalManager.CloseUISignal.Dispatch(View.UIName);
                         View.ExitEvent();
                     } }, 
                 {View.Restart, () =>
                     {
-                        if (Common.Singleton<UIModel>.Instance.GetActiveUI(View.UIName) == null) return;
                         UISignalManager.CloseUISignal.Dispatch(View.UIName);
                         // Also closes the fill-in-the-blank puzzle screen before ExitEvent runs.
                         UISignalManager.CloseUISignal.Dispatch(UIDefine.Name.IdiomFillInTheBlank);
