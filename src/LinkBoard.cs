@@ -231,10 +231,10 @@ public class LinkBoard
         logBuf.Clear();
         ItemLayContext[] layContexts = ItemLayContext.buildLayContexts();
 
-        for(int degree = 3;degree>=1;degree--)
+        for(int levelIndex = 3;levelIndex>=1;levelIndex--)
         {
-            layContexts[degree-1].fixCountFromBarrierData(this,barrierData,1);
-            layContexts[degree-1].generateLinkNormal(this,1);
+            layContexts[levelIndex-1].fixCountFromBarrierData(this,barrierData,1);
+            layContexts[levelIndex-1].generateLinkNormal(this,1);
         }
 
         for(int linkDegree = 2;linkDegree<=barrierData.maxDegree;linkDegree++)
@@ -246,9 +246,9 @@ public class LinkBoard
             }
         }
 
-        for(int degree = 3;degree>=1;degree--)
+        for(int levelIndex = 3;levelIndex>=1;levelIndex--)
         {
-            layContexts[degree-1].generateLinkNormalSecondRound(this,1);
+            layContexts[levelIndex-1].generateLinkNormalSecondRound(this,1);
         }
 
         for(int linkDegree = 2;linkDegree<=barrierData.maxDegree;linkDegree++)
