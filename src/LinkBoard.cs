@@ -192,14 +192,14 @@ public class LinkBoard
             LinkPatch patch = board[colindex,point.y];
             if(update)
             {
-                for(int startIndex = 0;startIndex<origDegree;startIndex++)
+                for(int degreeIndex = 0;degreeIndex<origDegree;degreeIndex++)
                 {
-                    patch.degreeCount[0,startIndex]--;
+                    patch.degreeCount[0,degreeIndex]--;
                 }
             }
-            for(int startIndex = 0;startIndex<updateDegree;startIndex++)
+            for(int degreeIndex = 0;degreeIndex<updateDegree;degreeIndex++)
             {
-                patch.degreeCount[0,startIndex]++;
+                patch.degreeCount[0,degreeIndex]++;
             }
         }
         for(int rowindex = point.y;rowindex<board.GetLength(1);rowindex++)
@@ -207,14 +207,14 @@ public class LinkBoard
             LinkPatch patch = board[point.x,rowindex];
             if(update)
             {
-                for(int startIndex = 0;startIndex<origDegree;startIndex++)
+                for(int degreeIndex = 0;degreeIndex<origDegree;degreeIndex++)
                 {
-                    patch.degreeCount[1,startIndex]--;
+                    patch.degreeCount[1,degreeIndex]--;
                 }
             }
-            for(int startIndex = 0;startIndex<updateDegree;startIndex++)
+            for(int degreeIndex = 0;degreeIndex<updateDegree;degreeIndex++)
             {
-                patch.degreeCount[1,startIndex]++;
+                patch.degreeCount[1,degreeIndex]++;
             }
         }
     }
