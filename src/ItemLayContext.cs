@@ -16,7 +16,7 @@ public class ItemLayContext {
     /// Builds one context for each level 1 to 3, at index level - 1.
     /// </summary>
     public static ItemLayContext[] buildLayContexts() {
-        ItemLayContext[] itemLayContexts = new ItemLayContext[3];
+        ItemLayContext[] itemLayContexts = new ItemLayContext[LinkPatch.PatchLevelTotal];
 
         for (int i = 0; i < itemLayContexts.Length; i ++) {
             itemLayContexts[i] = new ItemLayContext();
@@ -30,9 +30,9 @@ public class ItemLayContext {
     }
 
     public PatchAreaData selectPatchAreaData(BarrierData barrierData, int level) {
-        foreach (PatchAreaData item in barrierData.areaData) {
-            if (item.level == level) {
-                return item;
+        foreach (PatchAreaData areaData in barrierData.areaData) {
+            if (areaData.level == level) {
+                return areaData;
             }
         }
         return null;
@@ -43,9 +43,9 @@ public class ItemLayContext {
             return null;
         }
 
-        foreach (LinkDegreeData item in areaData.degreeDatas) {
-            if (item.degree == degree) {
-                return item;
+        foreach (LinkDegreeData degreeData in areaData.degreeDatas) {
+            if (degreeData.degree == degree) {
+                return degreeData;
             }
         }
         return null;
