@@ -363,10 +363,10 @@ namespace com.bribevex.Context.Game.Activity
 
         public void Test()
         {
-            var stopId = 3;
-            var turntableId = 6;
+            var startIndex = 3;
+            var stopIndex = 6;
             _count = 5;
-            Pointer.StartTurn(stopId, turntableId);
+            Pointer.StartTurn(startIndex, stopIndex);
         }
 
         public void StartLottery(GCPhoneDraw gcPhoneDraw)
@@ -375,12 +375,12 @@ namespace com.bribevex.Context.Game.Activity
             Model.SaveData();
             // The wheel always starts from slot 3; the server position is 1-based, so pos 1 stops
             // on slot 0.
-            var stopId = 3;
+            var startIndex = 3;
             // pos outside 1..8 gives a slot the eight-slot wheel does not have.
-            var turntableId = gcPhoneDraw.pos - 1;
+            var stopIndex = gcPhoneDraw.pos - 1;
             _count = gcPhoneDraw.rewardNum;
             Debug.Log("shouji" + _count);
-            Pointer.StartTurn(stopId, turntableId);
+            Pointer.StartTurn(startIndex, stopIndex);
         }
 
         /// <summary>
