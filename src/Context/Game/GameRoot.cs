@@ -35,7 +35,7 @@ namespace com.bribevex.Context.Game
             GameObject.DontDestroyOnLoad(gameObject);
 
             Application.targetFrameRate = 30;
-            Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+            Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
             #region 逻辑相关
             Init();
