@@ -29,9 +29,9 @@ namespace com.bribevex.Context.Event
             if (!_map.ContainsKey(eventName))
             {
                 Debug.LogWarning("监听[" + eventName + "]成功");
-                var item = new List<Action<ArrayList>>();
-                item.Add(callback);
-                _map.Add(eventName, item);
+                var callbacks = new List<Action<ArrayList>>();
+                callbacks.Add(callback);
+                _map.Add(eventName, callbacks);
             }
             else
             {
