@@ -69,14 +69,14 @@ namespace com.bribevex.Context.Game
             // models are initialized.
             yield return null;
 
-            foreach (IModelSingleton mm in ContextUtils.AllModelSingletons)
+            foreach (IModelSingleton model in ContextUtils.AllModelSingletons)
 			{
 				// A failing model is logged and skipped, so the other models and the login flow
 				// still run.
 				try
 				{
-                    mm.Init();
-					mm.OnLoadData();
+                    model.Init();
+					model.OnLoadData();
 				}
 				catch (Exception ex)
 				{
