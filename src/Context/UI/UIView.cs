@@ -499,11 +499,11 @@ namespace com.bribevex.Context.UI
                 }
             }
 
-            foreach (var tweenGroup in UIActorGroups)
+            foreach (var groupList in UIActorGroups)
             {
-                if (null != tweenGroup)
+                if (null != groupList)
                 {
-                    tweenGroup.Clear();
+                    groupList.Clear();
                 }
             }
 
@@ -525,40 +525,40 @@ namespace com.bribevex.Context.UI
             }
             else
             {
-                foreach (var tweenGroup in UIActorGroups)
+                foreach (var groupList in UIActorGroups)
                 {
-                    if (null != tweenGroup)
+                    if (null != groupList)
                     {
-                        tweenGroup.Clear();
+                        groupList.Clear();
                     }
                 }
 
-                var dynamicEffectesGo = GetComponentsInChildren<TweenGroup>(true);
-                if (dynamicEffectesGo == null)
+                var childGroups = GetComponentsInChildren<TweenGroup>(true);
+                if (childGroups == null)
                 {
                     return;
                 }
                 
-                foreach (var go in dynamicEffectesGo)
+                foreach (var tweenGroup in childGroups)
                 {
-                    if (null == go)
+                    if (null == tweenGroup)
                     {
                         continue;
                     }
 
-                    if (go.UiActorGroupType < 0 || (int) go.UiActorGroupType >= UIActorGroups.Count)
+                    if (tweenGroup.UiActorGroupType < 0 || (int) tweenGroup.UiActorGroupType >= UIActorGroups.Count)
                     {
-                        LogManager.LogError("The ui dynamic effect type is ", go.UiActorGroupType,
-                            ", gameObject is ", go.name);
+                        LogManager.LogError("The ui dynamic effect type is ", tweenGroup.UiActorGroupType,
+                            ", gameObject is ", tweenGroup.name);
                         continue;
                     }
 
-                    if (null == UIActorGroups[(int) go.UiActorGroupType])
+                    if (null == UIActorGroups[(int) tweenGroup.UiActorGroupType])
                     {
-                        UIActorGroups[(int) go.UiActorGroupType] = new UIActorGroupList();
+                        UIActorGroups[(int) tweenGroup.UiActorGroupType] = new UIActorGroupList();
                     }
 
-                    UIActorGroups[(int) go.UiActorGroupType].UIActorGroups.Add(go);
+                    UIActorGroups[(int) tweenGroup.UiActorGroupType].UIActorGroups.Add(tweenGroup);
                 }
             }
         }
