@@ -411,12 +411,12 @@ namespace com.bribevex.Context.UI
 
             if (isAllNotHave)
             {
-                Transform[] newTran = gameObject.GetComponentsInChildren<Transform>();
-                for (int i = 0; i < newTran.Length; i++)
+                Transform[] children = gameObject.GetComponentsInChildren<Transform>();
+                for (int i = 0; i < children.Length; i++)
                 {
-                    if (newTran[i].tag.Contains("Red"))
+                    if (children[i].tag.Contains("Red"))
                     {
-                        newTran[i].gameObject.SetActive(false);
+                        children[i].gameObject.SetActive(false);
                     }
                 }
             }
