@@ -271,13 +271,13 @@ namespace com.bribevex.Context.UI
                         continue;
                     }
 
-                    var sortingLayerTypeA = uiLoadState.UIView.Canvas.sortingLayerName.ToEnum(
+                    var lowerSortingLayerType = uiLoadState.UIView.Canvas.sortingLayerName.ToEnum(
                         TypeUtils.GetEnumInvalid<SortingLayerType>());
-                    if (TypeUtils.IsEnumDefined(sortingLayerTypeA) &&
-                        TypeUtils.IsEnumDefined((SortingLayerType) ((int) sortingLayerTypeA + 1)) &&
-                        sortingLayerTypeA >= SortingLayerType.Default && sortingLayerTypeA <= SortingLayerType.ToolTips)
+                    if (TypeUtils.IsEnumDefined(lowerSortingLayerType) &&
+                        TypeUtils.IsEnumDefined((SortingLayerType) ((int) lowerSortingLayerType + 1)) &&
+                        lowerSortingLayerType >= SortingLayerType.Default && lowerSortingLayerType <= SortingLayerType.ToolTips)
                     {
-                        newSortingLayerType = (SortingLayerType) ((int) sortingLayerTypeA + 1);
+                        newSortingLayerType = (SortingLayerType) ((int) lowerSortingLayerType + 1);
 
                         break;
                     }
