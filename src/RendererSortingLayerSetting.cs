@@ -30,11 +30,11 @@ public class RendererSortingLayerSetting : MonoBehaviour
         {
             SortingOrder = sortingOrder;
         }
-        Canvas c = GetComponentInParent<Canvas>();
-        if (c != null)
+        Canvas canvas = GetComponentInParent<Canvas>();
+        if (canvas != null)
         {
-            DefaultSortingLayerName = c.sortingLayerName;
-            DefaultSortingOrder = c.sortingOrder;
+            DefaultSortingLayerName = canvas.sortingLayerName;
+            DefaultSortingOrder = canvas.sortingOrder;
         }
         // The offsets keep sprites below meshes and meshes below particles. With Canvas order 10
         // and SortingOrder 3, sprites get 12, meshes 14 and particles 15.

@@ -7,12 +7,12 @@ public class SkeletonAnimationSortingLayerSetting: MonoBehaviour {
 	void OnEnable () {
         // Puts every child Spine skeleton one order above the parent Canvas on each enable. Needs
         // a parent Canvas and a MeshRenderer on each skeleton.
-        SkeletonAnimation[] sprites = GetComponentsInChildren<SkeletonAnimation>();
-        Canvas c = GetComponentInParent<Canvas>();
-        for (int i = 0; i < sprites.Length; i++)
+        SkeletonAnimation[] skeletons = GetComponentsInChildren<SkeletonAnimation>();
+        Canvas canvas = GetComponentInParent<Canvas>();
+        for (int i = 0; i < skeletons.Length; i++)
         {
-            sprites[i].GetComponent<MeshRenderer>().sortingLayerName = c.sortingLayerName;
-            sprites[i].GetComponent<MeshRenderer>().sortingOrder = c.sortingOrder + 1;
+            skeletons[i].GetComponent<MeshRenderer>().sortingLayerName = canvas.sortingLayerName;
+            skeletons[i].GetComponent<MeshRenderer>().sortingOrder = canvas.sortingOrder + 1;
         }
 	}
 }

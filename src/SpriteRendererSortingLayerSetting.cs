@@ -8,11 +8,11 @@ public class SpriteRendererSortingLayerSetting : MonoBehaviour
         // Copies the parent Canvas layer and order onto child sprites on each enable. Needs a
         // parent Canvas.
         SpriteRenderer[] sprites = GetComponentsInChildren<SpriteRenderer>();
-        Canvas c = GetComponentInParent<Canvas>();
+        Canvas canvas = GetComponentInParent<Canvas>();
         for (int i = 0; i < sprites.Length; i++)
         {
-            sprites[i].sortingLayerName = c.sortingLayerName;
-            sprites[i].sortingOrder = c.sortingOrder;
+            sprites[i].sortingLayerName = canvas.sortingLayerName;
+            sprites[i].sortingOrder = canvas.sortingOrder;
         }
     }
 }
