@@ -184,20 +184,20 @@ namespace com.bribevex.Common
             try
             {
                 PathUtils.DirectoryCreate(Path.GetDirectoryName(outPath), true);
-                Decoder decompressProps = new Decoder();
+                Decoder decoder = new Decoder();
                 using FileStream fileStreamCompressed = new FileStream(inPath, FileMode.Open);
                 using FileStream fileStreamDecompressed = new FileStream(outPath, FileMode.Create);
-                byte[] decompressBytes = new byte[5];
+                byte[] propertyBytes = new byte[5];
                 // The 5 property bytes and the 8-byte length are read before decoding so the
                 // stream sits at the start of the compressed data.
-                fileStreamCompressed.Read(decompressBytes, 0, decompressBytes.Length);
+                fileStreamCompressed.Read(propertyBytes, 0, propertyBytes.Length);
                 byte[] fileLengthBytes = new byte[8];
                 fileStreamCompressed.Read(fileLengthBytes, 0, fileLengthBytes.Length);
                 Int64 fileLength = BitConverter.ToInt64(fileLengthBytes, 0);
-                decompressProps.SetDecoderProperties(decompressBytes);
+                decoder.SetDecoderProperties(propertyBytes);
                 // Decoding stops after fileLength output bytes, taken from the header, not from
                 // the end of the input.
-                decompressProps.Code(fileStreamCompressed, fileStreamDecompressed, fileStreamCompressed.Length, fileLength, progress);
+                decoder.Code(fileStreamCompressed, fileStreamDecompressed, fileStreamCompressed.Length, fileLength, progress);
                 fileStreamDecompressed.Flush();
                 fileStreamDecompressed.Close();
                 fileStreamCompressed.Close();
