@@ -62,10 +62,10 @@ namespace com.bribevex.Common
         /// <summary>
         /// Returns null and logs when the name is not registered.
         /// </summary>
-        public static Type TableTemplate(string keys)
+        public static Type TableTemplate(string tableName)
         {
             Type type = null;
-            if (!s_TableDefines.TryGetValue(keys, out type))
+            if (!s_TableDefines.TryGetValue(tableName, out type))
             {
                 LogManager.LogError("find table error");
             }
@@ -141,8 +141,7 @@ namespace com.bribevex.Common
                         }
                         else
                         {
-                            KeyValuePair<int, IData> kv = new KeyValuePair<int, IData>(template.TemplateId, template);
-                            templates.Add(kv);
+                            templates.Add(new KeyValuePair<int, IData>(template.TemplateId, template));
                         }
                     }
 
