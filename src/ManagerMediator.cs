@@ -85,13 +85,5 @@ namespace com.bribevex
         {
             get { return Camera.main; }
         }
-
-        /// <summary>
-        /// Game-wide events. The game now sends them through EventRouterSingle with EventName, so
-        /// nothing is left here.
-        /// </summary>
-        public static class GameEvents
-        {
-        }
     }
 }
