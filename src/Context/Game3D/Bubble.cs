@@ -53,10 +53,10 @@ namespace com.bribevex.Context.Game3D
                 {
                     if (ok)
                     {
-                        GameObject o1 = (GameObject)go1;
-                        o1.transform.eulerAngles = transform.eulerAngles;
-                        o1.transform.position = transform.position;
-                        UnityEngine.Object.Destroy(o1, 1f);
+                        GameObject effect = (GameObject)go1;
+                        effect.transform.eulerAngles = transform.eulerAngles;
+                        effect.transform.position = transform.position;
+                        UnityEngine.Object.Destroy(effect, 1f);
                     }
                 }, false);
         }

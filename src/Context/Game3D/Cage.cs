@@ -43,11 +43,11 @@ namespace com.bribevex.Context.Game3D
                 {
                     if (ok)
                     {
-                        GameObject o1 = (GameObject)go1;
+                        GameObject effect = (GameObject)go1;
                         // The effect is kept upright no matter how this element is rotated.
-                        o1.transform.eulerAngles = Vector3.zero;
-                        o1.transform.position = transform.position;
-                        UnityEngine.Object.Destroy(o1, 1f);
+                        effect.transform.eulerAngles = Vector3.zero;
+                        effect.transform.position = transform.position;
+                        UnityEngine.Object.Destroy(effect, 1f);
                     }
                 }, false);
         }

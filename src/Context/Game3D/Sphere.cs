@@ -48,16 +48,16 @@ namespace com.bribevex.Context.Game3D
                 if (ok)
                 {
                     //实例化并将指定对象添加到实例化对象的父对象中
-                    GameObject reactiveM = (GameObject) go1;
-                    reactiveM.transform.eulerAngles = transform.eulerAngles;
+                    GameObject effect = (GameObject) go1;
+                    effect.transform.eulerAngles = transform.eulerAngles;
                     // The effect is attached to the sphere so it moves with it and goes away with
                     // it.
-                    reactiveM.transform.parent = transform;
-                    reactiveM.transform.localPosition = Vector3.zero;
+                    effect.transform.parent = transform;
+                    effect.transform.localPosition = Vector3.zero;
                     // A pop: it grows to 1.8 over 0.15 s, waits until 0.2 s, then shrinks back to
                     // 1 over 0.15 s.
-                    reactiveM.transform.DOScale(1.8f, 0.15f);
-                    reactiveM.transform.DOScale(1, 0.15f).SetDelay(0.2f);
+                    effect.transform.DOScale(1.8f, 0.15f);
+                    effect.transform.DOScale(1, 0.15f).SetDelay(0.2f);
                 }
             });
         }

@@ -34,10 +34,10 @@ namespace com.bribevex.Context.Game3D
                 if (ok)
                 {
                     //实例化并将指定对象添加到实例化对象的父对象中
-                    GameObject reactiveM = (GameObject) go1;
-                    reactiveM.transform.eulerAngles = transform.eulerAngles;
-                    reactiveM.transform.position = transform.position;
-                    UnityEngine.Object.Destroy(reactiveM, 1);
+                    GameObject effect = (GameObject) go1;
+                    effect.transform.eulerAngles = transform.eulerAngles;
+                    effect.transform.position = transform.position;
+                    UnityEngine.Object.Destroy(effect, 1);
                 }
             });
         }
