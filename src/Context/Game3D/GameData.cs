@@ -71,23 +71,23 @@ namespace com.bribevex.Context.Game3D
             // lists until Reset clears them for the next stage.
             if (UsableType.Count == 0)
             {
-                var Arr1 = StageInfo.GenNotBrickElements;
-                var Arr2 = StageInfo.RateNewNotBrick;
+                var types = StageInfo.GenNotBrickElements;
+                var rates = StageInfo.RateNewNotBrick;
 
                 // The two config arrays are parallel and must be the same length. Entries with a
                 // zero type or zero rate are skipped.
-                if (Arr1.Length != Arr2.Length)
+                if (types.Length != rates.Length)
                 {
                     throw new NotSupportedException();
                 }
 
-                for (int i = 0; i < Arr1.Length; i++)
+                for (int i = 0; i < types.Length; i++)
                 {
-                    if (Arr1[i] != 0 && Arr2[i] != 0)
+                    if (types[i] != 0 && rates[i] != 0)
                     {
-                        ElementType type = (ElementType)Arr1[i];
+                        ElementType type = (ElementType)types[i];
                         UsableType.Add(type);
-                        UsableTypeRate.Add(Arr2[i]);
+                        UsableTypeRate.Add(rates[i]);
                     }
                 }
             }
@@ -114,14 +114,14 @@ namespace com.bribevex.Context.Game3D
             {
                 // Array index i maps to colour i + 1, so slot 0 is colour 1. Zero-rate colours are
                 // left out.
-                var arr = StageInfo.RateBrickColor;
+                var colorRates = StageInfo.RateBrickColor;
 
-                for (int i = 0; i < arr.Length; i++)
+                for (int i = 0; i < colorRates.Length; i++)
                 {
-                    if (arr[i] != 0)
+                    if (colorRates[i] != 0)
                     {
                         UsableColors.Add((ElementColor)(i + 1));
-                        UsableColorRate.Add(arr[i]);
+                        UsableColorRate.Add(colorRates[i]);
                     }
                 }
             }
