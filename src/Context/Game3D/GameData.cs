@@ -1496,17 +1496,17 @@ namespace com.bribevex.Context.Game3D
 
             for (int i = 0; i < allBricks.Count(); i++)
             {
-                Brick bricks = allBricks[i];
-                Brick bricks2 = shuffledBricks[i];
+                Brick brick = allBricks[i];
+                Brick shuffledBrick = shuffledBricks[i];
 
                 // allBricks is swapped in place while the loop runs, so later pairs see ids that
                 // were already changed. The ReGroup afterwards rebuilds groups from the final
                 // layout.
-                if (bricks.Id != bricks2.Id)
+                if (brick.Id != shuffledBrick.Id)
                 {
-                    tweenBricks.Add(bricks2);
-                    tweenPos.Add(bricks.transform.localPosition);
-                    _swap(bricks, bricks2);
+                    tweenBricks.Add(shuffledBrick);
+                    tweenPos.Add(brick.transform.localPosition);
+                    _swap(brick, shuffledBrick);
                 }
             }
             ReGroup();
@@ -1528,22 +1528,22 @@ namespace com.bribevex.Context.Game3D
             yield break;
         }
 
-        private void _swap(Brick b1, Brick b2)
+        private void _swap(Brick first, Brick second)
         {
-            int id = b1.Id;
-            b1.Id = b2.Id;
-            b2.Id = id;
+            int id = first.Id;
+            first.Id = second.Id;
+            second.Id = id;
 
-            b1.transform.position = _positions[b1.Id];
-            b2.transform.position = _positions[b2.Id];
+            first.transform.position = _positions[first.Id];
+            second.transform.position = _positions[second.Id];
 
             // The two Remove calls followed by re-setting both cells leave the map with each brick
             // at its swapped id.
-            elements.Remove(b1.Id);
-            elements.Remove(b2.Id);
+            elements.Remove(first.Id);
+            elements.Remove(second.Id);
 
-            elements[b1.Id] = b1;
-            elements[b2.Id] = b2;
+            elements[first.Id] = first;
+            elements[second.Id] = second;
         }
 
         private bool CheckHurtFromEffective(int id, GameObject hurtFrom)
