@@ -1099,8 +1099,8 @@ namespace com.bribevex.Context.Game3D
                             if (blanks.Contains(helpPosition))
                             {
                                 blanks.Remove(helpPosition);
-                                int dist = CoordToId(helpPosition);
-                                ElementFactory.Create(dist, new ElementConfig(ElementType.Blank), _positions[dist], GameController.root);
+                                int blankId = CoordToId(helpPosition);
+                                ElementFactory.Create(blankId, new ElementConfig(ElementType.Blank), _positions[blankId], GameController.root);
                             }
                         }
 
@@ -1152,15 +1152,15 @@ namespace com.bribevex.Context.Game3D
                                 Stack<Vector2> helpStackBlock = new Stack<Vector2>();
                                 for (int i = (int)coord.y - 1; i >= 0; i--)
                                 {
-                                    Vector2 poS1 = new Vector2(coord.x, i);
-                                    Vector2 poS2 = new Vector2(coord.x + 1, i);
+                                    Vector2 belowLeft = new Vector2(coord.x, i);
+                                    Vector2 belowRight = new Vector2(coord.x + 1, i);
 
                                     // A 2×2 block falls only while both cells of the row under it
                                     // are blank.
-                                    if (!(blanks.Contains(poS1) && blanks.Contains(poS2)))
+                                    if (!(blanks.Contains(belowLeft) && blanks.Contains(belowRight)))
                                         break;
 
-                                    helpStackBlock.Push(poS1);
+                                    helpStackBlock.Push(belowLeft);
                                 }
 
                                 // 巧克力向下
@@ -1170,35 +1170,35 @@ namespace com.bribevex.Context.Game3D
                                     Vector2 s1 = helpStackBlock.Pop();
                                     Vector2 s2 = s1 + Vector2.right;
 
-                                    Vector2 d11 = coord;
-                                    Vector2 d12 = d11 + Vector2.right;
-                                    Vector2 d21 = d11 + Vector2.up;
-                                    Vector2 d22 = d11 + Vector2.up + Vector2.right;
+                                    Vector2 from11 = coord;
+                                    Vector2 from12 = from11 + Vector2.right;
+                                    Vector2 from21 = from11 + Vector2.up;
+                                    Vector2 from22 = from11 + Vector2.up + Vector2.right;
 
-                                    Vector2 old11 = s1;
-                                    Vector2 old12 = s2;
-                                    Vector2 old21 = s1 + Vector2.up;
-                                    Vector2 old22 = s2 + Vector2.up;
+                                    Vector2 to11 = s1;
+                                    Vector2 to12 = s2;
+                                    Vector2 to21 = s1 + Vector2.up;
+                                    Vector2 to22 = s2 + Vector2.up;
 
                                     // The size-4 remove clears all four old cells, and the four
                                     // cells of the new position are cleared before the block is
                                     // registered again at s1.
-                                    RemoveElementByCoord(d11);
-                                    blanks.Add(d21);
-                                    blanks.Add(d22);
-                                    blanks.Add(d11);
-                                    blanks.Add(d12);
+                                    RemoveElementByCoord(from11);
+                                    blanks.Add(from21);
+                                    blanks.Add(from22);
+                                    blanks.Add(from11);
+                                    blanks.Add(from12);
 
-                                    RemoveElementByCoord(old11);
-                                    RemoveElementByCoord(old12);
-                                    RemoveElementByCoord(old21);
-                                    RemoveElementByCoord(old22);
+                                    RemoveElementByCoord(to11);
+                                    RemoveElementByCoord(to12);
+                                    RemoveElementByCoord(to21);
+                                    RemoveElementByCoord(to22);
 
-                                    SetElementByCoord(old11, element);
-                                    blanks.Remove(old11);
-                                    blanks.Remove(old12);
-                                    blanks.Remove(old21);
-                                    blanks.Remove(old22);
+                                    SetElementByCoord(to11, element);
+                                    blanks.Remove(to11);
+                                    blanks.Remove(to12);
+                                    blanks.Remove(to21);
+                                    blanks.Remove(to22);
                                     element.Id = CoordToId(s1);
                                 }
 
