@@ -1592,7 +1592,7 @@ namespace com.bribevex.Context.Game3D
                 element.Status &= ~ElementStatus.CageStatus;
                 //冰块掉落
                 GameObjectHelper.Destroy(_bubbles[id].gameObject);
-                int id1 = Utils.GetTargetIdByTypeAndColor((int)ElementType.Cage, 0);
+                Utils.GetTargetIdByTypeAndColor((int)ElementType.Cage, 0);
 
                 _bubbles[id].DoDamage();
 
@@ -1612,7 +1612,7 @@ namespace com.bribevex.Context.Game3D
             {
                 if (HaveBubble(id))
                 {
-                    int id1 = Utils.GetTargetIdByTypeAndColor((int)ElementType.Bubble, 0);
+                    Utils.GetTargetIdByTypeAndColor((int)ElementType.Bubble, 0);
 
                     _bubbles[id].DoDamage();
                 }
@@ -1774,9 +1774,7 @@ namespace com.bribevex.Context.Game3D
             ElementColor color = element.Color;
 
             SkillEffect skillEffect = (element as ExplodeAbleElement).GetSkillEffect();
-            Set<ElementColor> eliminateColor = new Set<ElementColor>();
 
-            List<SkillEffect> othereEffect = new List<SkillEffect>();
             return new int[]{
                 (int)skillEffect,
                 (int)color
