@@ -243,9 +243,9 @@ namespace com.bribevex.Context.Game3D
                         break; 
                 }
                 // The effect is loaded and then attached to the new element.
-                RInstancePrefabLoader.Load("Prefabs/Effects/prefab/vfx_hecheng_daodan.prefab", true, SingletonMonoBehaviour<GameController>.Instance.EffectsLayer, (bool b, UnityEngine.Object o) =>
+                RInstancePrefabLoader.Load("Prefabs/Effects/prefab/vfx_hecheng_daodan.prefab", true, SingletonMonoBehaviour<GameController>.Instance.EffectsLayer, (bool ok, UnityEngine.Object loaded) =>
                 {
-                    GameObject go = o as GameObject;
+                    GameObject go = loaded as GameObject;
                     go.transform.parent = newElement.transform;
                     go.transform.localPosition = Vector3.zero;
                 });
@@ -510,14 +510,14 @@ namespace com.bribevex.Context.Game3D
         }
 
         /// <summary>
-        /// Copies the targetRect region of target into source at the sourceRect offset, turned by
+        /// Copies the targetRect region of target into source at sourceOffset, turned by
         /// 0, 90, 180 or 270 degrees. Any other angle copies nothing. The source texture is changed
         /// and returned.
         /// </summary>
-        public Texture2D CombineTexture(Texture2D source, Texture2D target ,Vector2 sourceRect,Rect targetRect,float rotation =0)
+        public Texture2D CombineTexture(Texture2D source, Texture2D target ,Vector2 sourceOffset,Rect targetRect,float rotation =0)
         {
-            int sourceX = Mathf.FloorToInt(sourceRect.x);
-            int sourceY = Mathf.FloorToInt(sourceRect.y);
+            int sourceX = Mathf.FloorToInt(sourceOffset.x);
+            int sourceY = Mathf.FloorToInt(sourceOffset.y);
 
             int width = Mathf.FloorToInt(targetRect.width);
             int height = Mathf.FloorToInt(targetRect.height);
