@@ -261,12 +261,12 @@ namespace com.bribevex.Context.Game3D
                                 case GodSkillEffect.GodTruck:
                                 case GodSkillEffect.GodUFO:
                                 case GodSkillEffect.GodLastStep:
-                                    ArrayList arrayList1 = new ArrayList();
+                                    ArrayList skillArgs = new ArrayList();
                                     // Payload order is [element id, skill], matching what
                                     // GodSkillTrigger reads.
-                                    arrayList1.Add(element.Id);
-                                    arrayList1.Add(GodSkill);
-                                    GodSkillTrigger(arrayList1);
+                                    skillArgs.Add(element.Id);
+                                    skillArgs.Add(GodSkill);
+                                    GodSkillTrigger(skillArgs);
                                     break;
                                 case GodSkillEffect.GodReorder:
                                     // 重新排列方块直接播放
@@ -425,11 +425,11 @@ namespace com.bribevex.Context.Game3D
                 // At 16:9 (1920x1080) the size is 6. At 2340x1080 the ratio is 2.1667, giving
                 // (2.1667 - 1.7778) * 3.6 + 6 ≈ 7.4.
                 Camera.main.orthographicSize = ((float)Screen.height / (float)Screen.width - 1.7777778f) * orthographicSizeMultiplier + 6f;
-                // Mask and background scale with the aspect ratio against 16:9. At 16:9 vs is 1;
+                // Mask and background scale with the aspect ratio against 16:9. At 16:9 aspectScale is 1;
                 // at 2340x1080 it is 2.1667 / 1.7778 ≈ 1.22.
-                float vs = 1f * ((float)Screen.height / (float)Screen.width) / 1.77777778f;
-                transform.Find("Mask").gameObject.transform.localScale = new Vector3(vs, vs, vs);
-                transform.Find("Bg").gameObject.transform.localScale = new Vector3(vs, vs, vs);
+                float aspectScale = 1f * ((float)Screen.height / (float)Screen.width) / 1.77777778f;
+                transform.Find("Mask").gameObject.transform.localScale = new Vector3(aspectScale, aspectScale, aspectScale);
+                transform.Find("Bg").gameObject.transform.localScale = new Vector3(aspectScale, aspectScale, aspectScale);
             }
         }
 
@@ -917,7 +917,7 @@ namespace com.bribevex.Context.Game3D
             }
             for (int i = 0; i < TargetElements.Count; i++)
             {
-                int num = i;
+                int targetIndex = i;
                 // The sound plays on every second launch.
                 if (i % 2 == 1)
                 {
@@ -935,12 +935,12 @@ namespace com.bribevex.Context.Game3D
                         target.transform.position = start;
                         // The flight takes 0.8 s, and the flying effect is destroyed 0.05 s after
                         // it lands.
-                        target.transform.DOMove(TargetElements[num].transform.position, 0.8f).OnComplete(() =>
+                        target.transform.DOMove(TargetElements[targetIndex].transform.position, 0.8f).OnComplete(() =>
                         {
-                            Singleton<GameData>.Instance.HurtElements((new Set<Element>() { TargetElements[num] }), this.gameObject);
+                            Singleton<GameData>.Instance.HurtElements((new Set<Element>() { TargetElements[targetIndex] }), this.gameObject);
                             // The missile takes the destroyed brick's Id and position, so later
                             // lookups by Id find it.
-                            var element = ElementFactory.CreateRandomMissile(TargetElements[num].Id, TargetElements[num].transform.position, root, false);
+                            var element = ElementFactory.CreateRandomMissile(TargetElements[targetIndex].Id, TargetElements[targetIndex].transform.position, root, false);
                             element.Group = new Group();
                             DelayElementAdd(element);
                             element.transform.DOScale(Utils.BrickScale * 1.8f, 0.06f);
@@ -1002,8 +1002,8 @@ namespace com.bribevex.Context.Game3D
         }
         public void WinDestroyFade()
         {
-            GameObject prefab = Instantiate(Utils.DestroyFade);
-            prefab.transform.position = Singleton<GameData>.Instance.RandomDestroyFadePosition();
+            GameObject fade = Instantiate(Utils.DestroyFade);
+            fade.transform.position = Singleton<GameData>.Instance.RandomDestroyFadePosition();
         }
         void ReplaceBrickWithItemHandler(ArrayList arrayList)
         {
