@@ -192,7 +192,6 @@ namespace com.bribevex.Context.Game3D
             {
                 return;
             }
-            bool watiTap = Input.GetMouseButtonDown(1);
             LastTapTime += Time.deltaTime;
             if (Input.GetMouseButtonDown(0))
             {
@@ -210,8 +209,6 @@ namespace com.bribevex.Context.Game3D
                     {
                         return;
                     }
-                    Vector3 pos = Input.mousePosition;
-                    Ray ray = Camera.main.ScreenPointToRay(pos);
                     // A zero direction makes this a point test at the touched world position,
                     // limited to the Default layer.
                     RaycastHit2D hit2D = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero, float.PositiveInfinity, 1 << LayerMask.NameToLayer("Default"));
@@ -288,7 +285,7 @@ namespace com.bribevex.Context.Game3D
                                     // An element drawn at sorting order 3 advances the guide step.
                                     // The value passed depends on whether it is a Sphere, a Brick
                                     // or another type.
-                                    if (((SpriteRenderer)element.GetComponentInChildren<SpriteRenderer>()).sortingOrder == 3)
+                                    if (element.GetComponentInChildren<SpriteRenderer>().sortingOrder == 3)
                                     {
                                         if (element is Sphere)
                                         {
@@ -486,7 +483,7 @@ namespace com.bribevex.Context.Game3D
             ScreenReslution();
             SetBg();
             int stageID = (int)arrayList[0];
-            stageInfo = ManagerMediator.DataManager.GetTableData<TableTemplateStage>((int)stageID);
+            stageInfo = ManagerMediator.DataManager.GetTableData<TableTemplateStage>(stageID);
             if (stageInfo == null)
             {
                 throw new System.ArgumentException();
@@ -808,8 +805,7 @@ namespace com.bribevex.Context.Game3D
                     {
                         if (id == GuideInfo.TIds[IdiomModel.Instance.GuideStep] && guides[i] == id)
                         {
-                            Vector3 temp = Camera.main.WorldToScreenPoint(transp.position);
-                            IdiomModel.Instance.SetFingerPos(temp);
+                            IdiomModel.Instance.SetFingerPos(Camera.main.WorldToScreenPoint(transp.position));
                             isGuideElement = 2;
                             return isGuideElement;
                         }
