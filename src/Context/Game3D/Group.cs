@@ -164,7 +164,7 @@ namespace com.bribevex.Context.Game3D
         /// </summary>
         private IEnumerator CombineTogether(Element target, AfterCombine cb)
         {
-            float flyTime = (float)0.8f;
+            float flyTime = 0.8f;
 
             //播放飞行动画
             foreach (var e in Elements)
@@ -197,12 +197,12 @@ namespace com.bribevex.Context.Game3D
             // Waits for the push tween (flyTime/5 = 0.16 s) before the snap starts.
             yield return new WaitForSeconds(flyTime / 5);
 
-            foreach (var z in Elements)
+            foreach (var e in Elements)
             {
-                if (z != target)
+                if (e != target)
                 {
-                    z.transform.DOMove(target.transform.position, 0.06f);
-                    z.Status |= ElementStatus.Combining;
+                    e.transform.DOMove(target.transform.position, 0.06f);
+                    e.Status |= ElementStatus.Combining;
                 }
             }
 
@@ -219,13 +219,13 @@ namespace com.bribevex.Context.Game3D
         {
             // Set when any member is a Brick. The board data is then rebuilt after damage is
             // applied.
-            bool isPure = false;
+            bool hasBrick = false;
             
             foreach (Element element in Elements)
             {
                 if (element is Brick)
                 {
-                    isPure = true;
+                    hasBrick = true;
                 }
                 element.Status |= ElementStatus.Combining;
                 DamageList.Add(element);
@@ -237,7 +237,7 @@ namespace com.bribevex.Context.Game3D
             // Damage is applied once, for the whole set, after every member has contributed.
             Singleton<GameData>.Instance.HurtElements(DamageList);
 
-            if (isPure)
+            if (hasBrick)
             {
                 Singleton<Event.EventRouterSingle>.Instance.Trigger(Event.EventName.Game3D_ReBuild_Data, new ArrayList());
             }
@@ -252,13 +252,13 @@ namespace com.bribevex.Context.Game3D
             Color startColor=new Color(150f / 255f, 150f / 255f, 150f / 255f);
             Color endColor=new Color(1f,1,1);
            
-            foreach (Element mBallInnerual in Elements)
+            foreach (Element element in Elements)
             {  
                 Sequence sequence =DOTween.Sequence();
-                sequence.Append(mBallInnerual.gameObject.GetComponentInChildren<SpriteRenderer>().DOColor(startColor, time*0.3f));
-                sequence.Append(mBallInnerual.gameObject.GetComponentInChildren<SpriteRenderer>().DOColor(endColor, time/5f));
-                sequence.Append(mBallInnerual.gameObject.GetComponentInChildren<SpriteRenderer>().DOColor(startColor, time*0.3f));
-                sequence.Append(mBallInnerual.gameObject.GetComponentInChildren<SpriteRenderer>().DOColor(endColor, time/5f));
+                sequence.Append(element.gameObject.GetComponentInChildren<SpriteRenderer>().DOColor(startColor, time*0.3f));
+                sequence.Append(element.gameObject.GetComponentInChildren<SpriteRenderer>().DOColor(endColor, time/5f));
+                sequence.Append(element.gameObject.GetComponentInChildren<SpriteRenderer>().DOColor(startColor, time*0.3f));
+                sequence.Append(element.gameObject.GetComponentInChildren<SpriteRenderer>().DOColor(endColor, time/5f));
             }
         }
         public Queue<Element> Elements = new Queue<Element>();
