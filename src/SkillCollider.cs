@@ -98,24 +98,24 @@ public class SkillCollider : MonoBehaviour
                     {
                         if (ok)
                         {
-                            GameObject go1 = (GameObject)go;
-                            go1.transform.position = transform.position;
-                            go1.transform.parent = transform;
-                            go1.transform.LookAt(e.transform.position);
-                            go1.AddComponent<RendererSortingLayerSetting>().SortingOrder = 3;
+                            GameObject bolt = (GameObject)go;
+                            bolt.transform.position = transform.position;
+                            bolt.transform.parent = transform;
+                            bolt.transform.LookAt(e.transform.position);
+                            bolt.AddComponent<RendererSortingLayerSetting>().SortingOrder = 3;
                             // lengthScale starts at 0 and tweens to minus the distance over 0.5s.
                             // A target 3 units away ends at -3. The hit effect and the skill
                             // result run only when this tween completes.
-                            go1.transform.Find("shandian").GetComponent<ParticleSystemRenderer>().lengthScale = 0;
-                            DOTween.To(() => go1.transform.Find("shandian").GetComponent<ParticleSystemRenderer>().lengthScale, x => go1.transform.Find("shandian").GetComponent<ParticleSystemRenderer>().lengthScale = x, (e.transform.position - go1.transform.position).magnitude * (-1), 0.5f).OnComplete(()=>
+                            bolt.transform.Find("shandian").GetComponent<ParticleSystemRenderer>().lengthScale = 0;
+                            DOTween.To(() => bolt.transform.Find("shandian").GetComponent<ParticleSystemRenderer>().lengthScale, x => bolt.transform.Find("shandian").GetComponent<ParticleSystemRenderer>().lengthScale = x, (e.transform.position - bolt.transform.position).magnitude * (-1), 0.5f).OnComplete(()=>
                             {
                                 RInstancePrefabLoader.Load("Prefabs/Effects/prefab/vfx_xinxin_mingzhong.prefab", true, SingletonMonoBehaviour<GameController>.Instance.EffectsLayer, (ok1, hitGo) =>
                                 {
                                     if (ok1)
                                     {
-                                        GameObject go2 = (GameObject)hitGo;
-                                        go2.transform.position = e.transform.position;
-                                        Destroy(go2, 1f);
+                                        GameObject hitEffect = (GameObject)hitGo;
+                                        hitEffect.transform.position = e.transform.position;
+                                        Destroy(hitEffect, 1f);
                                     }
                                 }, false);
                                 // Sphere only shakes the target and raises its sort order here.
@@ -134,28 +134,28 @@ public class SkillCollider : MonoBehaviour
                                     // spawn a bomb or missile with the same Id in its place. The
                                     // new item is kept in skills so it can fire later.
                                     var gameData = Singleton<GameData>.Instance;
-                                    Set<Element> elements = new Set<Element>();
+                                    Set<Element> targets = new Set<Element>();
                                     // The hurt target is the instance GameData holds under this
                                     // Id, not e itself.
-                                    elements.Add(Singleton<GameData>.Instance.elements[e.Id]);
-                                    gameData.HurtElements(elements, gameObject);
+                                    targets.Add(Singleton<GameData>.Instance.elements[e.Id]);
+                                    gameData.HurtElements(targets, gameObject);
 
-                                    Element er;
+                                    Element spawned;
                                     if (skill == SkillEffect.SphereBomb)
-                                        er = ElementFactory.CreateBomb(e.Id, e.transform.position, SingletonMonoBehaviour<GameController>.Instance.root, false);
+                                        spawned = ElementFactory.CreateBomb(e.Id, e.transform.position, SingletonMonoBehaviour<GameController>.Instance.root, false);
                                     else
-                                        er = ElementFactory.CreateRandomMissile(e.Id, e.transform.position, SingletonMonoBehaviour<GameController>.Instance.root, false);
-                                    er.Group = new Group();
+                                        spawned = ElementFactory.CreateRandomMissile(e.Id, e.transform.position, SingletonMonoBehaviour<GameController>.Instance.root, false);
+                                    spawned.Group = new Group();
 
-                                    er.gameObject.AddComponent<RendererSortingLayerSetting>().SortingOrder = 5;
+                                    spawned.gameObject.AddComponent<RendererSortingLayerSetting>().SortingOrder = 5;
                                     // The pop to 1.8x takes 0.06s. The return to BrickScale starts
                                     // after a 0.18s delay and lasts 0.12s, so the two tweens do
                                     // not overlap.
-                                    er.transform.DOScale(Utils.BrickScale * 1.8f, 0.06f);
-                                    er.transform.DOScale(Utils.BrickScale, 0.12f).SetDelay(0.18f);
+                                    spawned.transform.DOScale(Utils.BrickScale * 1.8f, 0.06f);
+                                    spawned.transform.DOScale(Utils.BrickScale, 0.12f).SetDelay(0.18f);
                                     // skills is filled only from tween callbacks, so each entry
                                     // arrives at least 0.5s after its bolt started.
-                                    skills.Add((Element)er);
+                                    skills.Add(spawned);
                                 }
                             });
                         }
