@@ -63,24 +63,24 @@ namespace com.bribevex.Context.Game3D
 
         public override void DoDamage()
         {
-            Transform tra;
+            Transform targetCrayon;
             // A tap of an explodable (Basic) removes an arbitrary crayon; otherwise only a crayon
             // whose name matches the tap colour is removed.
             if (SingletonMonoBehaviour<GameController>.Instance.tapElementColor == ElementColor.Basic)
             {
                 int index = Random.Range(0, crayonsTransform.childCount);
-                tra = crayonsTransform.GetChild(index);
+                targetCrayon = crayonsTransform.GetChild(index);
             }
             else
             {
                 var color = System.Enum.GetName(typeof(ElementColor), SingletonMonoBehaviour<GameController>.Instance.tapElementColor);
-                tra = crayonsTransform.Find(color);
+                targetCrayon = crayonsTransform.Find(color);
             }
-            if (tra != null)
+            if (targetCrayon != null)
             {
                 crayonNum--;
                 ManagerMediator.AudioManager.PlayAudio(AudioId.ColorCrayonHurt, true);
-                GameObjectHelper.Destroy(tra.gameObject);
+                GameObjectHelper.Destroy(targetCrayon.gameObject);
                 ResetTextureEffect();
             }
             // Base damage and the destroy sound run only once every crayon is gone.
