@@ -28,9 +28,9 @@ namespace com.bribevex.Context.Game3D
 
         public override void SetUpColor(ElementColor elementColor)
         {
-            // Both Random and the zero value get a colour drawn from GameData instead of being
+            // Both Random and None get a colour drawn from GameData instead of being
             // kept.
-            if (elementColor == ElementColor.Random || elementColor == 0)
+            if (elementColor == ElementColor.Random || elementColor == ElementColor.None)
             { 
                 Color = Singleton<GameData>.Instance.RandomColor();
             }
