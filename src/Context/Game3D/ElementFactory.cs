@@ -291,7 +291,7 @@ namespace com.bribevex.Context.Game3D
     /// <summary>
     /// Sorts by descending Id. The subtraction is fine while Ids are small and not negative.
     /// </summary>
-    class MyComparer<T> : IComparer
+    class DescendingIdComparer : IComparer
     {
         public int Compare(object a, object b)
         {
