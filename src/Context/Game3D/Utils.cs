@@ -77,8 +77,8 @@ namespace com.bribevex.Context.Game3D
                 list.RemoveAt(randIndex);
             }
 
-            var num = shuffledList.Count();
-            for (var i = 0; i < num; i++)
+            var count = shuffledList.Count();
+            for (var i = 0; i < count; i++)
                 list.Add(shuffledList[i]);
         }
 
