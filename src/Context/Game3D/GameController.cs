@@ -34,7 +34,7 @@ namespace com.bribevex.Context.Game3D
         /// When set by GodSkillStateHandler, the next board tap fires the selected god skill
         /// instead of a normal tap.
         /// </summary>
-        private bool GodTopState = false;
+        private bool GodSkillArmed = false;
         public ElementColor tapElementColor;
         public Set<Element> delayTriggerElements = new Set<Element> { };
         private SkillEffect DelayElementSkill = SkillEffect.None;
@@ -44,7 +44,7 @@ namespace com.bribevex.Context.Game3D
         /// <summary>
         /// Seconds since the last left press. It drives the idle hint.
         /// </summary>
-        float LastTapTime = 0;
+        float TimeSinceLastTap = 0;
         private bool isTargetClearWait;
         private bool canTap;
         IEnumerator Start()
@@ -192,10 +192,10 @@ namespace com.bribevex.Context.Game3D
             {
                 return;
             }
-            LastTapTime += Time.deltaTime;
+            TimeSinceLastTap += Time.deltaTime;
             if (Input.GetMouseButtonDown(0))
             {
-                LastTapTime = 0;
+                TimeSinceLastTap = 0;
                 if (ClickOnUI())
                 {
                     Debug.Log("点到了UI上面");
@@ -248,7 +248,7 @@ namespace com.bribevex.Context.Game3D
                             Singleton<EventRouterSingle>.Instance.Trigger(EventName.Game3D_GodSkillEnd);
                             return;
                         }
-                        if (GodTopState)
+                        if (GodSkillArmed)
                         {
                             ChangeGameState(GameStates.GodMoment);
                             switch (GodSkill)
@@ -338,14 +338,14 @@ namespace com.bribevex.Context.Game3D
             }
             // After 5 s without a press in Normal play with input open, a random brick group is
             // shown as a hint. The timer is then reset, so the hint repeats every 5 s.
-            if (LastTapTime >= 5f)
+            if (TimeSinceLastTap >= 5f)
             {
                 if (Singleton<GameData>.Instance.GameState == GameStates.Normal)
                 {
                     if (canTap)
                     {
                         Singleton<GameData>.Instance.RandomBrickGroup();
-                        LastTapTime = 0;
+                        TimeSinceLastTap = 0;
                     }
                 }
             }
@@ -833,7 +833,7 @@ namespace com.bribevex.Context.Game3D
         }
         public void GodSkillStateHandler(ArrayList arrayList)
         {
-            GodTopState = (bool)arrayList[0];
+            GodSkillArmed = (bool)arrayList[0];
             GodSkill = (GodSkillEffect)arrayList[1];
         }
         /// <summary>
