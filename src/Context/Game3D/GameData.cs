@@ -961,11 +961,11 @@ namespace com.bribevex.Context.Game3D
 
             for (int i = 0; i < x; i++)
             {
-                int left = FindByMoving(startId, RightOf, i);
+                int columnBottom = FindByMoving(startId, RightOf, i);
                 for (int j = 0; j < y; j++)
                 {
-                    int up = FindByMoving(left, UpOf, j);
-                    Element element = GetElementAt(up);
+                    int cellId = FindByMoving(columnBottom, UpOf, j);
+                    Element element = GetElementAt(cellId);
                     if (element is IHurtAble)
                         elements.Add(element);
                 }
