@@ -26,8 +26,8 @@ public class GuideListener : MonoBehaviour {
         }
         Canvas canvas;
         TryGetComponent<Canvas>(out canvas);
-        GraphicRaycaster gr;
-        TryGetComponent<GraphicRaycaster>(out gr);
+        GraphicRaycaster raycaster;
+        TryGetComponent<GraphicRaycaster>(out raycaster);
         if (!needRev)
         {
             if (canvas == null)
@@ -36,7 +36,7 @@ public class GuideListener : MonoBehaviour {
 
                 // The raycaster is added with the Canvas so the lifted element still receives
                 // clicks.
-                gr = gameObject.AddComponent<GraphicRaycaster>();
+                raycaster = gameObject.AddComponent<GraphicRaycaster>();
             }
             if (id == guideId)
             {
@@ -47,9 +47,9 @@ public class GuideListener : MonoBehaviour {
         }
         else
         {
-            if (gr != null)
+            if (raycaster != null)
             {
-                Destroy(gr);
+                Destroy(raycaster);
             }
             if (canvas != null)
             {
