@@ -1007,19 +1007,19 @@ namespace com.bribevex.Context.Game3D
             // follow are passed through to each replacement. Groups are rebuilt only if something
             // was replaced.
             bool[] isCreate = (bool[])arrayList[0];
-            int odlState = (int)arrayList[1];
-            int newState = (int)arrayList[2];
+            int notInRow = (int)arrayList[1];
+            int notInColumn = (int)arrayList[2];
             if (isCreate[0])
             {
-                Singleton<GameData>.Instance.RandomReplaceBrickTo(ElementType.MissileHorizon, odlState, newState);
+                Singleton<GameData>.Instance.RandomReplaceBrickTo(ElementType.MissileHorizon, notInRow, notInColumn);
             }
             if (isCreate[1])
             {
-                Singleton<GameData>.Instance.RandomReplaceBrickTo(ElementType.Bomb, odlState, newState);
+                Singleton<GameData>.Instance.RandomReplaceBrickTo(ElementType.Bomb, notInRow, notInColumn);
             }
             if (isCreate[2])
             {
-                Singleton<GameData>.Instance.RandomReplaceBrickTo(ElementType.Sphere, odlState, newState);
+                Singleton<GameData>.Instance.RandomReplaceBrickTo(ElementType.Sphere, notInRow, notInColumn);
             }
             if (isCreate[0] || isCreate[1] || isCreate[2])
             {
