@@ -52,10 +52,9 @@ namespace com.bribevex.Context.Game3D
             //缓存一份，避免重复解析
             if (cachedConfigs.ContainsKey(mapName)) return cachedConfigs[mapName];
 
-            var config = new MapConfig();
             // The config loads from Resources/Config/<name>. A missing asset fails here and
             // nothing is cached.
-            config = JsonUtility.FromJson<MapConfig>(Resources.Load<TextAsset>(string.Format("Config/{0}", mapName)).text);
+            var config = JsonUtility.FromJson<MapConfig>(Resources.Load<TextAsset>(string.Format("Config/{0}", mapName)).text);
             cachedConfigs.Add(mapName, config);
             return config;
         }
