@@ -89,7 +89,7 @@ namespace com.bribevex.Context.Game.Idiom
         {
             if(id<1)
                 return;
-            bool flag=true;
+            bool allCleared=true;
             bool isContain = false;
 
             for (var i = 0; i < TargetIds.Length; i++)
@@ -129,11 +129,11 @@ namespace com.bribevex.Context.Game.Idiom
                     }
 
                 }
-                // This test runs for every slot, matched or not, so flag stays true only when no
+                // This test runs for every slot, matched or not, so allCleared stays true only when no
                 // target in the whole array has anything left.
                 if (TargetNums[i] > 0)
                 {
-                    flag = false;
+                    allCleared = false;
                 }
             }
 
@@ -141,7 +141,7 @@ namespace com.bribevex.Context.Game.Idiom
             // Success needs both conditions: all targets at zero and this id having counted toward
             // one, so a repeat call after the level is already cleared does not fire the clear
             // signals a second time.
-            if (flag && isContain)
+            if (allCleared && isContain)
             {
                 EventRouterSingle.Instance.Trigger(EventName.Game3D_TargetClearButNeedWait, null);
                 Singleton<IdiomSignalManager>.Instance.ViewSignalManager.IdiomTargetClearSignal.Dispatch();
@@ -1650,13 +1650,13 @@ namespace com.bribevex.Context.Game.Idiom
                     // The end time moves by the change in recover periods, in milliseconds, and is
                     // never later than a full refill from now. E.g. 300 s each and a change of -1
                     // pushes it 300000 ms later.
-                    long temp1 = RecoverTiLiEndTime - changeCount * EveryoneTiLiRecoverTime * 1000L;
-                    long temp2 = ManagerMediator.SystemTimeManager.ServerTime + (MaxTiLiCount - TiLi) * EveryoneTiLiRecoverTime * 1000L;
-                    if (temp1 > temp2)
+                    long endTime = RecoverTiLiEndTime - changeCount * EveryoneTiLiRecoverTime * 1000L;
+                    long fullRefillTime = ManagerMediator.SystemTimeManager.ServerTime + (MaxTiLiCount - TiLi) * EveryoneTiLiRecoverTime * 1000L;
+                    if (endTime > fullRefillTime)
                     {
-                        temp1 = temp2;
+                        endTime = fullRefillTime;
                     }
-                    RecoverTiLiEndTime = temp1;
+                    RecoverTiLiEndTime = endTime;
                 }
                 else
                 {
@@ -1713,19 +1713,19 @@ namespace com.bribevex.Context.Game.Idiom
             skinId = skinId == -1 ? SelectBall : skinId;
             // Both textures are cut to 215 by 207 from the bottom-left; the _2 image goes on the
             // first child and _1 on that child's first child.
-            RSimpleResourceLoader<RTexture2DLoader, Texture2D>.Load("Texture" + "/" + "Zuma" + "/" + "Toad" + skinId + "_2", (ok1, obj1) =>
+            RSimpleResourceLoader<RTexture2DLoader, Texture2D>.Load("Texture" + "/" + "Zuma" + "/" + "Toad" + skinId + "_2", (ok1, texture) =>
             {
                 if (ok1)
                 {
-                    Sprite sprite = Sprite.Create(obj1, new Rect(0f, 0f, 215, 207), new Vector2(0.5f, 0.5f));
+                    Sprite sprite = Sprite.Create(texture, new Rect(0f, 0f, 215, 207), new Vector2(0.5f, 0.5f));
                     kcDog.transform.GetChild(0).gameObject.transform.GetComponent<SpriteRenderer>().sprite = sprite;
                 }
             }, false);
-            RSimpleResourceLoader<RTexture2DLoader, Texture2D>.Load("Texture" + "/" + "Zuma" + "/" + "Toad" + skinId + "_1", (ok1, obj1) =>
+            RSimpleResourceLoader<RTexture2DLoader, Texture2D>.Load("Texture" + "/" + "Zuma" + "/" + "Toad" + skinId + "_1", (ok1, texture) =>
             {
                 if (ok1)
                 {
-                    Sprite sprite = Sprite.Create(obj1, new Rect(0f, 0f, 215, 207), new Vector2(0.5f, 0.5f));
+                    Sprite sprite = Sprite.Create(texture, new Rect(0f, 0f, 215, 207), new Vector2(0.5f, 0.5f));
                     kcDog.transform.GetChild(0).gameObject.transform.GetChild(0).gameObject.transform.GetComponent<SpriteRenderer>().sprite = sprite;
                 }
             }, false);
