@@ -48,7 +48,7 @@ namespace com.bribevex.Context.Event
         /// <summary>Refresh the guide marks of elements; payload [int[] element ids].</summary>
         Game3D_GuideElementUpdate,
         Game3D_GuideDepend = Game3D_GuideElementUpdate,
-        /// <summary>The guide is over; IdiomModel.CheckGuideStep fires it as (EventName)50.</summary>
+        /// <summary>The guide is over; IdiomModel.CheckGuideStep fires it.</summary>
         Game3D_GuideCheckOver = 50,
 
         /// <summary>Mission progress; payload [MissionType, ...] as IdiomModel.MissionHandler reads it.</summary>

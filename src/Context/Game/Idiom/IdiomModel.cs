@@ -292,7 +292,7 @@ namespace com.bribevex.Context.Game.Idiom
                 {
                     GuideInfo = null;
                     Singleton<IdiomSignalManager>.Instance.ViewSignalManager.IdiomFillInTheBlankNextLevelSignal.Dispatch();
-                    EventRouterSingle.Instance.Trigger((EventName)50, new ArrayList() { -1 });
+                    EventRouterSingle.Instance.Trigger(EventName.Game3D_GuideCheckOver, new ArrayList() { -1 });
                 }
             }
         }
@@ -921,7 +921,7 @@ namespace com.bribevex.Context.Game.Idiom
             }
 
 
-            if (num > 0 && (id == 7 || id == 15 || id == 16))
+            if (num > 0 && (id == (int)ItemType.ENERGY_SMALL || id == (int)ItemType.ENERGY_MIDDLE || id == (int)ItemType.ENERGY_BIG))
             {
                 ArrayList d = new ArrayList();
                 d.Add(MissionType.Buy_Energy);
