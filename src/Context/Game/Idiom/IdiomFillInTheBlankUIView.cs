@@ -379,13 +379,13 @@ namespace com.bribevex.Context.Game.Idiom
         /// <summary>
         /// Intro sequence, about 4.2 s: the banner slides in, the goal icons fly to their slots in
         /// the top bar, and then the goal panel matching the goal count is filled and the guide
-        /// check starts. The screen is kept and shown again, so obj and the goal icons are not
+        /// check starts. The screen is kept and shown again, so the banner and the goal icons are not
         /// destroyed at the end (the target mask hides them) and each intro puts them back where
         /// the first one found them.
         /// </summary>
-        IEnumerator FlyOver(GameObject obj)
+        IEnumerator FlyOver(GameObject banner)
         {
-            Transform[] parts = { obj.transform, ItemsBG.transform, Items[0].transform, Items[1].transform, Items[2].transform, Items[3].transform };
+            Transform[] parts = { banner.transform, ItemsBG.transform, Items[0].transform, Items[1].transform, Items[2].transform, Items[3].transform };
             flyStarts = flyStarts ?? Array.ConvertAll(parts, part => new[] { part.position, part.localScale });
             for (int i = 0; i < parts.Length; i++)
             {
@@ -426,8 +426,8 @@ namespace com.bribevex.Context.Game.Idiom
                 Items[i].SetActive(false);
             }
 
-            var stpos = obj.transform.position;
-            obj.transform.DOMove(new Vector3(-3f, stpos.y, stpos.z), 0.5f).SetEase(Ease.OutSine);
+            var stpos = banner.transform.position;
+            banner.transform.DOMove(new Vector3(-3f, stpos.y, stpos.z), 0.5f).SetEase(Ease.OutSine);
 
             var tpos = ItemsBG.transform.position;
             ItemsBG.transform.DOMove(new Vector3(0f, tpos.y, tpos.z), 1.7f);
@@ -435,10 +435,10 @@ namespace com.bribevex.Context.Game.Idiom
             // The waits in this method are matched to the tween lengths above them. Changing one
             // desyncs the banner moves and the sounds.
             yield return new WaitForSeconds(0.5f);
-            obj.transform.DOMove(new Vector3(-2.5f, stpos.y, stpos.z), 0.5f);
+            banner.transform.DOMove(new Vector3(-2.5f, stpos.y, stpos.z), 0.5f);
 
             yield return new WaitForSeconds(0.5f);
-            obj.transform.DOMove(new Vector3(1.1f, stpos.y, stpos.z), 0.3f).SetEase(Ease.InCubic);
+            banner.transform.DOMove(new Vector3(1.1f, stpos.y, stpos.z), 0.3f).SetEase(Ease.InCubic);
             ManagerMediator.AudioManager.PlayAudio(AudioId.Start1);
 
             yield return new WaitForSeconds(0.5f);
@@ -449,7 +449,7 @@ namespace com.bribevex.Context.Game.Idiom
             yield return new WaitForSeconds(1.4f);
             FlyCat.SetActive(false);
 
-            obj.transform.DOMove(new Vector3(8f, 0, 0), 0.5f);
+            banner.transform.DOMove(new Vector3(8f, 0, 0), 0.5f);
             ManagerMediator.AudioManager.PlayAudio(AudioId.Start3);
 
             yield return new WaitForSeconds(0.8f);
@@ -533,25 +533,25 @@ namespace com.bribevex.Context.Game.Idiom
         /// Each goal icon wobbles at 1.5 s, then curves to its slot and shrinks at 2.9 s. At the
         /// end of that one-second move a collect effect plays at the slot.
         /// </summary>
-        IEnumerator FlyTarget(GameObject obj, Vector3 pos)
+        IEnumerator FlyTarget(GameObject icon, Vector3 pos)
         {
             yield return new WaitForSeconds(1.5f);
-            obj.transform.DOPunchRotation(new Vector3(0, 0, -20), 1.2f, 10, 1);
+            icon.transform.DOPunchRotation(new Vector3(0, 0, -20), 1.2f, 10, 1);
 
             yield return new WaitForSeconds(1.4f);
-            var pos2 = obj.transform.position;
-            pos2 = new Vector3(pos2.x + 2f, pos2.y + 1f, pos.z);
-            obj.transform.DOPath(new Vector3[] { pos2, pos }, 1f, PathType.CatmullRom, PathMode.Full3D, 10);
+            var midPoint = icon.transform.position;
+            midPoint = new Vector3(midPoint.x + 2f, midPoint.y + 1f, pos.z);
+            icon.transform.DOPath(new Vector3[] { midPoint, pos }, 1f, PathType.CatmullRom, PathMode.Full3D, 10);
 
-            obj.transform.DOScale(0.6f, 1f);
+            icon.transform.DOScale(0.6f, 1f);
 
             yield return new WaitForSeconds(1f);
             ManagerMediator.AudioManager.PlayAudio(AudioId.Start2);
             RInstancePrefabLoader.Load("Prefabs/Effects/prefab/vfx_mofadai_shouji.prefab", true, SingletonMonoBehaviour<GameController>.Instance.EffectsLayer, (bool ok, UnityEngine.Object go1) => {
                 if (ok)
                 {
-                    var newGDog = (GameObject)go1;
-                    newGDog.transform.position = pos;
+                    var effect = (GameObject)go1;
+                    effect.transform.position = pos;
                 }
             });
         }
@@ -591,8 +591,8 @@ namespace com.bribevex.Context.Game.Idiom
             RInstancePrefabLoader.Load("Prefabs/Game3D/ResultCat.prefab", true, OverAnimals, (bool ok, UnityEngine.Object go1) => {
                 if (ok)
                 {
-                    var newGDog = (GameObject)go1;
-                    newGDog.transform.GetChild(0).GetComponent<SkeletonAnimation>().state.SetAnimation(0, "jiesuan", false);
+                    var resultCat = (GameObject)go1;
+                    resultCat.transform.GetChild(0).GetComponent<SkeletonAnimation>().state.SetAnimation(0, "jiesuan", false);
                     ManagerMediator.AudioManager.PlayAudio(AudioId.Complete);
                 }
             });
@@ -665,10 +665,10 @@ namespace com.bribevex.Context.Game.Idiom
         /// </summary>
         private void ScreenReslution() {
             var ratio = (float)Screen.height / (float)Screen.width;
-            float adge = 3.6f;
-            float adge2 = 1.08f;
-            Model.GameCamera.orthographicSize = (ratio - 16f / 9f) * adge + 6.4f;
-            Model.GameCamera.transform.position = new Vector3(4.84f, 6.5f + (ratio - 16f / 9f) * adge2, 0);
+            float sizePerRatio = 3.6f;
+            float yPerRatio = 1.08f;
+            Model.GameCamera.orthographicSize = (ratio - 16f / 9f) * sizePerRatio + 6.4f;
+            Model.GameCamera.transform.position = new Vector3(4.84f, 6.5f + (ratio - 16f / 9f) * yPerRatio, 0);
         }
 
 
@@ -1415,15 +1415,15 @@ namespace com.bribevex.Context.Game.Idiom
                 Singleton<UISignalManager>.Instance.ShowPromptSignal.Dispatch("请输入关卡等级！！！");
                 return;
             }
-            int num = StringUtils.ToInt(LevelInputField.text);
-            if (num <= 0) {
+            int level = StringUtils.ToInt(LevelInputField.text);
+            if (level <= 0) {
                 Singleton<UISignalManager>.Instance.ShowPromptSignal.Dispatch(string.Format("请输入有效关卡，> 0"));
                 return;
             }
-            Model.Level = num;
+            Model.Level = level;
             Model.Select = false;
             Model.SaveData();
-            Singleton<EventRouterSingle>.Instance.Trigger(EventName.Game3D_GoToLevel, new ArrayList { num });
+            Singleton<EventRouterSingle>.Instance.Trigger(EventName.Game3D_GoToLevel, new ArrayList { level });
         }
 
 
