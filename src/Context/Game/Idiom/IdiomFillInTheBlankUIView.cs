@@ -354,8 +354,7 @@ namespace com.bribevex.Context.Game.Idiom
             RInstancePrefabLoader.Load(string.Format("Prefabs/Game3D/Head{0}.prefab", Model.SelectBall), true, Animals, (bool ok, UnityEngine.Object go1) => {
                 if (ok)
                 {
-                    var newGDog = (GameObject)go1;
-                    Model.kcDog = newGDog;
+                    Model.kcDog = (GameObject)go1;
                     Model.PlayKCDog("daiji", true);
                 }
             });
@@ -396,7 +395,7 @@ namespace com.bribevex.Context.Game.Idiom
             // The banner cat starts fully faded so the fade-in later in this sequence begins from
             // zero.
             this.FlyCat.transform.GetComponent<Image>().DOFade(0, 0.02f); ;
-            ((Text)this.FlyCatText.transform.GetComponent<LinkImageText>()).DOFade(0, 0.02f);
+            this.FlyCatText.transform.GetComponent<LinkImageText>().DOFade(0, 0.02f);
 
             // The goal count picks the layout: 3 or 4 goals use the four-slot panel and 1 or 2 use
             // the two-slot one. More than four goals would run past the Items arrays.
@@ -444,7 +443,7 @@ namespace com.bribevex.Context.Game.Idiom
             yield return new WaitForSeconds(0.5f);
             FlyCat.SetActive(true);
             this.FlyCat.transform.GetComponent<Image>().DOFade(1, 0.5f);
-            ((Text)this.FlyCatText.transform.GetComponent<LinkImageText>()).DOFade(1, 0.5f);
+            this.FlyCatText.transform.GetComponent<LinkImageText>().DOFade(1, 0.5f);
 
             yield return new WaitForSeconds(1.4f);
             FlyCat.SetActive(false);
@@ -462,7 +461,7 @@ namespace com.bribevex.Context.Game.Idiom
             {
                 itemGold = 4;
             }
-            Singleton<EventRouterSingle>.Instance.Trigger(EventName.Game3D_Itmes, new ArrayList { Model.SelectItems, -1, (int)itemGold });
+            Singleton<EventRouterSingle>.Instance.Trigger(EventName.Game3D_Itmes, new ArrayList { Model.SelectItems, -1, itemGold });
 
             if (stageInfo != null) {
                 if (leng > 2)
@@ -664,7 +663,7 @@ namespace com.bribevex.Context.Game.Idiom
         /// size of 0.222 × 3.6 + 6.4 ≈ 7.2 and a y of 6.5 + 0.222 × 1.08 ≈ 6.74.
         /// </summary>
         private void ScreenReslution() {
-            var ratio = (float)Screen.height / (float)Screen.width;
+            var ratio = (float)Screen.height / Screen.width;
             float sizePerRatio = 3.6f;
             float yPerRatio = 1.08f;
             Model.GameCamera.orthographicSize = (ratio - 16f / 9f) * sizePerRatio + 6.4f;
