@@ -406,11 +406,11 @@ namespace com.bribevex.Context.Game.Idiom
 						{
 							if (ok)
 							{
-								var obj = (GameObject) go;
+								var coin = (GameObject) go;
 								Vector3 v = new Vector3(UnityEngine.Random.Range(0, 1.0f), UnityEngine.Random.Range(-1.5f, -2.5f));
 								Debug.Log(v);
-								obj.transform.position =  new Vector3(v.x * (position.x < 0 ? -1 : 1), v.y);
-								goins.Add(obj);
+								coin.transform.position =  new Vector3(v.x * (position.x < 0 ? -1 : 1), v.y);
+								goins.Add(coin);
 							}
 						});
 				}
@@ -842,17 +842,17 @@ namespace com.bribevex.Context.Game.Idiom
 						{
 							if (ok)
 							{
-								var obj = (GameObject) go;
+								var star = (GameObject) go;
 								// A single star starts from the middle slot; more stars use slots
 								// 0, 1, 2 and so on in order, so len must not exceed the StarPos
 								// array of 0 to 3.
 								if (len == 1)
 								{
-									obj.transform.position = StarPos[1].position;
+									star.transform.position = StarPos[1].position;
 								}
 								else
 								{
-									obj.transform.position = StarPos[slot].position;
+									star.transform.position = StarPos[slot].position;
 								}
 								// count moves on only inside the load callback, so each loaded
 								// star plays the next mascot act in turn; more than three stars
@@ -860,7 +860,7 @@ namespace com.bribevex.Context.Game.Idiom
 								PlayDog(acts[count], 0);
 								ManagerMediator.AudioManager.PlayAudio(AudioId.MainUIGetStar);
 								count++;
-								obj.transform.DOMove(pos, 0.2f).SetDelay(1.5f).OnComplete(
+								star.transform.DOMove(pos, 0.2f).SetDelay(1.5f).OnComplete(
 									() =>
 									{
 										// The pickup sound id rises with the star's slot, starting
@@ -883,7 +883,7 @@ namespace com.bribevex.Context.Game.Idiom
 										Model.OldStarRewardStarNumber++;
 										StarRewardFillImage.fillAmount = Math.Min((float) Model.OldStarRewardStarNumber / info.Index, 1f);
 										StarRewardText.text = Model.OldStarRewardStarNumber + "/" + info.Index;
-										UnityEngine.Object.Destroy(obj, 0.5f);
+										UnityEngine.Object.Destroy(star, 0.5f);
 									});
 							}
 						});
@@ -1015,9 +1015,9 @@ namespace com.bribevex.Context.Game.Idiom
 					delegate(bool ok, UnityEngine.Object go) {
 						if (ok)
 						{
-							var obj = (GameObject) go;
-							obj.transform.position = EnergyIcon.position;
-							obj.transform.DOMove(position, 1);
+							var effect = (GameObject) go;
+							effect.transform.position = EnergyIcon.position;
+							effect.transform.DOMove(position, 1);
 						}
 					}
 				);
@@ -1070,12 +1070,12 @@ namespace com.bribevex.Context.Game.Idiom
 				}
 			}
 
-			int temp = UnitySingletonPersistent<UnitySDKManager>.Instance.GameRecord.Role.Energy;
+			int energy = UnitySingletonPersistent<UnitySDKManager>.Instance.GameRecord.Role.Energy;
 			// Seconds left until the next point, shown as mm:ss. Example: 70 s since the last
 			// point gives 230, shown as "03:50".
 			long remindTime = 300 - (ManagerMediator.SystemTimeManager.ServerTime / 1000 - UnitySingletonPersistent<UnitySDKManager>.Instance.GameRecord.Role.LastGetEnergyTime);
 
-			EnergyValue.text = temp.ToString();
+			EnergyValue.text = energy.ToString();
 
 			// While the unlimited-energy window is open its remaining time replaces the refill
 			// countdown; EnergyInfinityTime is compared in seconds against server time.
@@ -1089,7 +1089,7 @@ namespace com.bribevex.Context.Game.Idiom
 			{
 				// The countdown shows only while energy is below the cap; otherwise the full label
 				// is shown.
-				EnergyTime.text = (temp < Model.MaxEnergy) ? ((remindTime / 60).ToString("D2") + ":" + (remindTime % 60).ToString("D2")) : "已满";
+				EnergyTime.text = (energy < Model.MaxEnergy) ? ((remindTime / 60).ToString("D2") + ":" + (remindTime % 60).ToString("D2")) : "已满";
 				UnIcon.SetActive(false);
 			}
 		}
