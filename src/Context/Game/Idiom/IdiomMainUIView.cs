@@ -491,18 +491,18 @@ namespace com.bribevex.Context.Game.Idiom
 			LevelFinger.SetActive(false);
 		}
 
-		public void PlayDog(string act, int cid = 0)
+		public void PlayDog(string act, int talkId = 0)
 		{
 			var acts = new[] {"xiaochu", "lianji", "texiao", "jieshu"};
-			var arr = new int[6];
+			var talkIds = new int[6];
 			// Talk lines for a mascot are numbered from (SelectBall + 1) * 10 + 1. Example:
 			// SelectBall 2 gives ids 31 to 36, of which a random line is drawn from the first
 			// five.
 			int len = (Model.SelectBall + 1) * 10;
-			var tid = -1;
+			var shownTalkId = -1;
 			for (int i = 0; i < 6; i++)
 			{
-				arr[i] = len + i + 1;
+				talkIds[i] = len + i + 1;
 			}
 
 			// An empty act means the player tapped the mascot. Taps are held back by canTouchCat
@@ -521,16 +521,16 @@ namespace com.bribevex.Context.Game.Idiom
 				Talk.SetActive(true);
 				Talk.transform.GetComponent<Image>().DOFade(1, 0.5f);
 				TalkText.transform.GetComponent<LinkImageText>().DOFade(1, 0.5f);
-				tid = arr[UnityEngine.Random.Range(0, 5)];
-				TalkText.text = ManagerMediator.DataManager.GetTableData<TableTemplateCatTalk>(tid).Desc;
+				shownTalkId = talkIds[UnityEngine.Random.Range(0, 5)];
+				TalkText.text = ManagerMediator.DataManager.GetTableData<TableTemplateCatTalk>(shownTalkId).Desc;
 			}
-			else if (cid > 0)
+			else if (talkId > 0)
 			{
-				tid = cid;
+				shownTalkId = talkId;
 				Talk.SetActive(true);
 				Talk.transform.GetComponent<Image>().DOFade(1, 0.5f);
 				TalkText.transform.GetComponent<LinkImageText>().DOFade(1, 0.5f);
-				TalkText.text = ManagerMediator.DataManager.GetTableData<TableTemplateCatTalk>(cid).Desc;
+				TalkText.text = ManagerMediator.DataManager.GetTableData<TableTemplateCatTalk>(talkId).Desc;
 			}
 
 			// Any call replaces the current animation on track 0; the handler below puts the idle
@@ -544,8 +544,8 @@ namespace com.bribevex.Context.Game.Idiom
 					kcDog.transform.GetChild(0).GetComponent<SkeletonAnimation>().state.SetAnimation(0, "daiji", true);
 					kcDog.transform.GetChild(0).GetComponent<SkeletonAnimation>().AnimationState.Complete -= onComplete;
 					// The speech bubble fades out only when a talk line was shown, that is when
-					// tid is set.
-					if (tid > 0)
+					// shownTalkId is set.
+					if (shownTalkId > 0)
 					{
 						TalkText.transform.GetComponent<LinkImageText>().DOFade(0, 0.5f);
 						Talk.transform.GetComponent<Image>().DOFade(0, 0.5f).OnComplete(() => { Talk.SetActive(false); });
