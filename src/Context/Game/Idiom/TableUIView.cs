@@ -415,34 +415,34 @@ namespace com.bribevex.Context.Game.Idiom
         {
             dataIndex = _dataIndex;
             // Pages repeat every 12, and each group of three pages shares one pair of animal
-            // prefabs. For example, dataIndex 19 gives page 7 and num 2, which loads Animal5 and
+            // prefabs. For example, dataIndex 19 gives page 7 and animalPair 2, which loads Animal5 and
             // Animal6 with entries 14 and 15.
             var page = dataIndex % 12;
-            var num = page / 3;
+            var animalPair = page / 3;
             for (var i = 0; i < Animals.childCount; i++)
             {
                 // Clears the previous page's animals before the asynchronous loads add new ones.
                 Animals.GetChild(i).gameObject.Destroy();
             }
 
-            RInstancePrefabLoader.Load($"Prefabs/Game3D/Animal{num*2+1}.prefab", true, Animals,
+            RInstancePrefabLoader.Load($"Prefabs/Game3D/Animal{animalPair*2+1}.prefab", true, Animals,
                 (ok, go) =>
                 {
                     if (ok)
                     {
-                        var x = (GameObject) go;
-                        x.transform.localEulerAngles = animalsRotation[page*2];
-                        x.GetComponent<RectTransform>().anchoredPosition = animalsPosition[page*2];
+                        var animal = (GameObject) go;
+                        animal.transform.localEulerAngles = animalsRotation[page*2];
+                        animal.GetComponent<RectTransform>().anchoredPosition = animalsPosition[page*2];
                     }
                 }, false);
-            RInstancePrefabLoader.Load($"Prefabs/Game3D/Animal{num*2+2}.prefab", true, Animals,
+            RInstancePrefabLoader.Load($"Prefabs/Game3D/Animal{animalPair*2+2}.prefab", true, Animals,
                 (ok, go) =>
                 {
                     if (ok)
                     {
-                        var x = (GameObject) go;
-                        x.transform.localEulerAngles = animalsRotation[page * 2+1];
-                        x.GetComponent<RectTransform>().anchoredPosition = animalsPosition[page * 2+1];
+                        var animal = (GameObject) go;
+                        animal.transform.localEulerAngles = animalsRotation[page * 2+1];
+                        animal.GetComponent<RectTransform>().anchoredPosition = animalsPosition[page * 2+1];
                     }
                 }, false);
             for (var i = 0; i < txt_levels.Length; i++)
