@@ -34,7 +34,7 @@ namespace com.bribevex.Context.Game.Idiom
         public Text Result;
 
         private int id;
-        private float num;
+        private float amount;
         protected override void InitAfterShow()
         {
             base.InitAfterShow();
@@ -51,27 +51,27 @@ namespace com.bribevex.Context.Game.Idiom
             if (ShowParams.GetParam<int>(0) == 0)
             {
                 RSpriteLoader.SetSprite(Icon, SpriteId.Image_GoldDa);
-                num = 200;
+                amount = 200;
                 id = 1;
             }
             else if (ShowParams.GetParam<int>(0) == 2)
             {
                 RSpriteLoader.SetSprite(Icon, SpriteId.Image_AiXingDa);
-                num = 15;
+                amount = 15;
                 id = 0;
             }
             else
             {
                 RSpriteLoader.SetSprite(Icon, SpriteId.Image_YinBiDa);
-                num = 400;
+                amount = 400;
                 id = 17;
             }
-            Num.text = $"{num}";
+            Num.text = $"{amount}";
             RateNum.text = rateStr;
 
             if (rate == 2)
             {
-                Result.text = $"= {num * rate}";
+                Result.text = $"= {amount * rate}";
             }
             else
             {
@@ -117,11 +117,11 @@ namespace com.bribevex.Context.Game.Idiom
             {
                 // Energy is added directly; other items go through the GetItem dialog with the
                 // multiplied amount.
-                Singleton<IdiomModel>.Instance.AddEnergy((int)num * rate);
+                Singleton<IdiomModel>.Instance.AddEnergy((int)amount * rate);
             }
             else
             {
-                Singleton<UISignalManager>.Instance.OpenUISignal.Dispatch(new OpenUICommand.CommandParam { UIName = UIDefine.Name.GetItem, ShowParams = new object[] { 0, id, num * rate } });
+                Singleton<UISignalManager>.Instance.OpenUISignal.Dispatch(new OpenUICommand.CommandParam { UIName = UIDefine.Name.GetItem, ShowParams = new object[] { 0, id, amount * rate } });
             }
 
 
