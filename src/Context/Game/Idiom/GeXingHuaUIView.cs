@@ -109,7 +109,7 @@ namespace com.bribevex.Context.Game.Idiom
             // without playing a video.
             if (NativeCodeGlobalInterface.IsDebug() || Common.Singleton<IdiomModel>.Instance.IsAllNotHave)
             {
-                Model.AddItem(1, 150f);
+                Model.AddItem((int)ItemType.GOLD, 150f);
                 AllSDKManager.RewardReport("rewardSuccess", "coin150");
             }
             else
@@ -129,7 +129,7 @@ namespace com.bribevex.Context.Game.Idiom
 
         public void ShowVideoSuccess()
         {
-            Model.AddItem(1, 150f);
+            Model.AddItem((int)ItemType.GOLD, 150f);
             AllSDKManager.RewardReport("rewardSuccess", "coin150");
         }
 

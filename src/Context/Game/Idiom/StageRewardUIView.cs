@@ -85,7 +85,7 @@ namespace com.bribevex.Context.Game.Idiom
                     haveSilverCoin = true;
                 }
                 // Item 19 has its count shown in hours.
-                if (itemId == 19)
+                if (itemId == (int)ItemType.ENERGY_FULL_2HOUR)
                     ItemNumberText[i].text = "x" + itemNum + "h";
                 else
                     ItemNumberText[i].text = "x" + itemNum;

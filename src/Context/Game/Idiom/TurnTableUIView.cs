@@ -189,7 +189,7 @@ namespace com.bribevex.Context.Game.Idiom
                     }
                     // Item 2 is the cash slot: it credits the amounts stored by StartLottery
                     // instead of opening the item dialog.
-                    if (tableRow.ItemId == 2)
+                    if (tableRow.ItemId == (int)ItemType.RED_PACK)
                     {
                         RedPacketManager.Instance.SetPlayerMoney(_total);
                         RedPacketManager.Instance.ShowHaveOpen(_money);

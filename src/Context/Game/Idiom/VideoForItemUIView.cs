@@ -52,7 +52,7 @@ namespace com.bribevex.Context.Game.Idiom
             {
                 RSpriteLoader.SetSprite(Icon, SpriteId.Image_GoldDa);
                 amount = 200;
-                id = 1;
+                id = (int)ItemType.GOLD;
             }
             else if (ShowParams.GetParam<int>(0) == 2)
             {
@@ -64,7 +64,7 @@ namespace com.bribevex.Context.Game.Idiom
             {
                 RSpriteLoader.SetSprite(Icon, SpriteId.Image_YinBiDa);
                 amount = 400;
-                id = 17;
+                id = (int)ItemType.SILVERCOIN;
             }
             Num.text = $"{amount}";
             RateNum.text = rateStr;
