@@ -67,8 +67,8 @@ namespace com.bribevex.Context.Game.Idiom
             if (index < 6)
             {
                 // Days one to six show only their first item. The seventh tile shows up to two.
-                var item1 = ManagerMediator.DataManager.GetTableData<TableTemplateItem>(item.ItemID[0]);
-                RSpriteLoader.SetSprite(Icons[index], item1.SpriteId);
+                var itemTemplate = ManagerMediator.DataManager.GetTableData<TableTemplateItem>(item.ItemID[0]);
+                RSpriteLoader.SetSprite(Icons[index], itemTemplate.SpriteId);
                 TextNums[index].text = "" + item.ItemNum[0];
                 TextTitles[index].text = string.Format("第{0}天", index+1);
                 // A tile greys out when it is an earlier day, today's day once claimed, or any day
@@ -89,10 +89,10 @@ namespace com.bribevex.Context.Game.Idiom
                 {
                     // Items missing from the table are skipped, so an empty second slot keeps
                     // whatever the prefab shows.
-                    var item1 = ManagerMediator.DataManager.GetTableData<TableTemplateItem>(item.ItemID[i]);
-                    if (item1 != null)
+                    var itemTemplate = ManagerMediator.DataManager.GetTableData<TableTemplateItem>(item.ItemID[i]);
+                    if (itemTemplate != null)
                     {
-                        RSpriteLoader.SetSprite(SevenIcons[i], item1.SpriteId);
+                        RSpriteLoader.SetSprite(SevenIcons[i], itemTemplate.SpriteId);
                         SevenNums[i].text = "" + item.ItemNum[i];
                     }
                 }

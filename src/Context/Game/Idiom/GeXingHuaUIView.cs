@@ -188,9 +188,9 @@ namespace com.bribevex.Context.Game.Idiom
         {
             Title.text = _titles[_selectIndex];
             RSpriteLoader.SetSprite(TitleImage, string.Concat("SkinTitle_", _selectIndex));
-            string str = "";
-            // CheckLock fills str with the text shown on the locked panel.
-            var isLock = Common.Singleton<IdiomModel>.Instance.CheckLock(localIds[_selectIndex], ref str);
+            string lockTip = "";
+            // CheckLock fills lockTip with the text shown on the locked panel.
+            var isLock = Common.Singleton<IdiomModel>.Instance.CheckLock(localIds[_selectIndex], ref lockTip);
             var lockTemplate = ManagerMediator.DataManager.GetTableData<TableTemplateLock>(localIds[_selectIndex]);
             UnlockFree.gameObject.SetActive(false);
             Tips.SetActive(false);
@@ -205,7 +205,7 @@ namespace com.bribevex.Context.Game.Idiom
             else
             {
                 GameObjectHelper.SetActiveSilent(UnOpen, true);
-                UnOpenTip.text = str;
+                UnOpenTip.text = lockTip;
                 if (isLock)
                 {
                     // Type 2 is the priced unlock showing the table's Value; any other type is

@@ -101,10 +101,10 @@ namespace com.bribevex.Context.Game.Idiom
             foreach (TableTemplateHelp helpCofnig in helpConfigs)
 			{
 				if (helpCofnig.TemplateId / 100 != index + 1) continue;
-				GameObject obj = GameObject.Instantiate(PrefabItem);
-				obj.transform.parent = Content;
-				obj.transform.localScale = Vector3.one;
-				HelpItemUIView helpUI = AutoInjectUI.TouchAutoInjectUI<HelpItemUIView>(obj);
+				GameObject helpItem = GameObject.Instantiate(PrefabItem);
+				helpItem.transform.parent = Content;
+				helpItem.transform.localScale = Vector3.one;
+				HelpItemUIView helpUI = AutoInjectUI.TouchAutoInjectUI<HelpItemUIView>(helpItem);
 				helpUI.Refresh(this, helpCofnig);
 			}
 

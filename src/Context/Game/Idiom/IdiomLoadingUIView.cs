@@ -42,11 +42,11 @@ namespace com.bribevex.Context.Game.Idiom
                 return;
             }
             len -= Random.Range(10, 30);
-            float a = 1 - len / 400F;
+            float progress = 1 - len / 400F;
             // Kept at 1, since len can drop below 0 (e.g. -20 gives 1.05).
-            a = (a > 1) ? 1 : a;
-            FillImage.fillAmount = a;
-            RedText.text = (int)(a * 100) + "%";
+            progress = (progress > 1) ? 1 : progress;
+            FillImage.fillAmount = progress;
+            RedText.text = (int)(progress * 100) + "%";
         }
 
         void Update()

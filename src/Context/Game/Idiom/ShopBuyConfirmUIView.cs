@@ -35,14 +35,14 @@ namespace com.bribevex.Context.Game.Idiom
             TextTitle.text = config.Name;
             // Currency 17 is labelled silver; every other currency is labelled gold.
             TextCost.text = $"{(config.CurrencyType == 17 ? "银":"金")}币{config.Price}购买";
-            List<string > temp= new List<string>();
+            List<string > itemNames= new List<string>();
             for (int i = 0; i < config.ItemIds.Length; i++)
             {
                 // Each item id must exist in the item table, or reading its Name fails.
                 var cfgItem = ManagerMediator.DataManager.GetTableData<TableTemplateItem>(config.ItemIds[i]);
-                temp.Add(cfgItem.Name);
+                itemNames.Add(cfgItem.Name);
             }
-            var result = string.Join(",", temp.ToArray());
+            var result = string.Join(",", itemNames.ToArray());
             TextDesc.text = result;
         }
     }

@@ -311,10 +311,10 @@ namespace com.bribevex.Context.Game.Idiom
             }
 
              // 获取物品数量
-            int num = ManagerMediator.DataManager.GetTableRowCount<TableTemplateZhuanPan>();
+            int slotCount = ManagerMediator.DataManager.GetTableRowCount<TableTemplateZhuanPan>();
             // circleCount * 2 is passed as the full-turn count, so the wheel turns 6 times before
             // stopping.
-            InnerRoller.StartTurn(circleCount * 2, index, num);                                    // 开始转动
+            InnerRoller.StartTurn(circleCount * 2, index, slotCount);                                    // 开始转动
             // Blocks clicks on the start button until the spin callback re-enables them.
             RefreshTruntableState(false);
         }
