@@ -42,7 +42,7 @@ namespace com.bribevex.Context.Game.Idiom
                                 // passed on to the VideoForItem screen.
                                 int type = 1;
                                 var errorId = TextDictType.NotEnoughSilverCoin;
-                                if (config.CurrencyType == 1)
+                                if (config.CurrencyType == (int)ItemType.GOLD)
                                 {
                                     errorId = TextDictType.GoldNoEnough;
                                     type = 0;

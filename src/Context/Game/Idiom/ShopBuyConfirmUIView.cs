@@ -34,7 +34,7 @@ namespace com.bribevex.Context.Game.Idiom
             }
             TextTitle.text = config.Name;
             // Currency 17 is labelled silver; every other currency is labelled gold.
-            TextCost.text = $"{(config.CurrencyType == 17 ? "银":"金")}币{config.Price}购买";
+            TextCost.text = $"{(config.CurrencyType == (int)ItemType.SILVERCOIN ? "银":"金")}币{config.Price}购买";
             List<string > itemNames= new List<string>();
             for (int i = 0; i < config.ItemIds.Length; i++)
             {

@@ -53,11 +53,11 @@ namespace com.bribevex.Context.Game.Idiom
             RSpriteLoader.SetSprite(Icon, item.SpriteId);
             // Currency types other than 1 and 17 keep the atlas sprite for the coin icon.
             var spriteId = SpriteId.Atlas;
-            if (itemBuyConfig.CurrencyType == 1)
+            if (itemBuyConfig.CurrencyType == (int)ItemType.GOLD)
             {
                 spriteId = SpriteId.Image_JinBiNew;
             }
-            else if (itemBuyConfig.CurrencyType == 17)
+            else if (itemBuyConfig.CurrencyType == (int)ItemType.SILVERCOIN)
             {
                 spriteId = SpriteId.Image_JinBiHui;
             }

@@ -43,11 +43,11 @@ namespace com.bribevex.Context.Game.Idiom
         var item =  ManagerMediator.DataManager.GetTableData<TableTemplateItem>(itemBuyConfig.ItemIds[0]);
         RSpriteLoader.SetSprite(RewardIcon, item.SpriteId);
         var spriteId = SpriteId.Atlas;
-        if (itemBuyConfig.CurrencyType == 1)
+        if (itemBuyConfig.CurrencyType == (int)ItemType.GOLD)
         {
             spriteId = SpriteId.Image_JinBiNew;
         }
-        else if (itemBuyConfig.CurrencyType == 17)
+        else if (itemBuyConfig.CurrencyType == (int)ItemType.SILVERCOIN)
         {
             spriteId = SpriteId.Image_JinBiHui;
         }
@@ -76,7 +76,7 @@ namespace com.bribevex.Context.Game.Idiom
             // or silver coin prompt text.
             int type = 1;
             TextDictType textDictType = TextDictType.NotEnoughSilverCoin;
-            if (itemBuyConfig.CurrencyType == 1)
+            if (itemBuyConfig.CurrencyType == (int)ItemType.GOLD)
             {
                 textDictType = TextDictType.GoldNoEnough;
                 type = 0;
@@ -173,7 +173,7 @@ namespace com.bribevex.Context.Game.Idiom
             {
                 int type = 1;
                 TextDictType textDictType = TextDictType.NotEnoughSilverCoin;
-                if (itemBuyConfig.CurrencyType == 1)
+                if (itemBuyConfig.CurrencyType == (int)ItemType.GOLD)
                 {
                     textDictType = TextDictType.GoldNoEnough;
                     type = 0;
