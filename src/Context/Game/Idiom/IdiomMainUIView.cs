@@ -454,8 +454,7 @@ namespace com.bribevex.Context.Game.Idiom
 					{
 						if (ok1)
 						{
-							var dog = (GameObject) go1;
-							kcDog = dog;
+							kcDog = (GameObject) go1;
 							if (Model.SelectBall == 0 || Model.SelectBall == 2)
 							{
 								Talk.transform.localPosition = new Vector3(0, 200, 0);
@@ -1247,8 +1246,7 @@ namespace com.bribevex.Context.Game.Idiom
 							// The old mascot is destroyed only after the new one has loaded, so
 							// the mascot never disappears during the swap.
 							var oldCat = kcDog;
-							var dog = (GameObject) go1;
-							kcDog = dog;
+							kcDog = (GameObject) go1;
 							// The height of the speech bubble depends on the mascot model;
 							// InitGame uses the same values.
 							if (id == 0 || id == 2)

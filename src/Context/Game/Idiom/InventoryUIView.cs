@@ -129,8 +129,7 @@ namespace com.bribevex.Context.Game.Idiom
                     // consumes nothing.
                     if (Singleton<IdiomModel>.Instance.GetCurrentEnergy() >= Singleton<IdiomModel>.Instance.MaxEnergy)
                     {
-                        string TiliFullTip = ManagerMediator.TextDict.GetString(TextDictType.TiLiFull);
-                        Singleton<UISignalManager>.Instance.ShowPromptSignal.Dispatch(TiliFullTip);
+                        Singleton<UISignalManager>.Instance.ShowPromptSignal.Dispatch(ManagerMediator.TextDict.GetString(TextDictType.TiLiFull));
                         return;
                     }
 

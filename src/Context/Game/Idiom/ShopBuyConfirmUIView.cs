@@ -42,8 +42,7 @@ namespace com.bribevex.Context.Game.Idiom
                 var cfgItem = ManagerMediator.DataManager.GetTableData<TableTemplateItem>(config.ItemIds[i]);
                 itemNames.Add(cfgItem.Name);
             }
-            var result = string.Join(",", itemNames.ToArray());
-            TextDesc.text = result;
+            TextDesc.text = string.Join(",", itemNames.ToArray());
         }
     }
 }

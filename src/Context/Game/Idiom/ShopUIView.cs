@@ -137,8 +137,7 @@ namespace com.bribevex.Context.Game.Idiom
                     RewardNums[i].text = "x" + itemBuyConfig.ItemNums[i];
                     var itemId = itemBuyConfig.ItemIds[i];
                     var item =  ManagerMediator.DataManager.GetTableData<TableTemplateItem>(itemId);
-                    var eee = i;
-                    RSpriteLoader.SetSprite(RewardIcons[eee], item.SpriteId);
+                    RSpriteLoader.SetSprite(RewardIcons[i], item.SpriteId);
                 }
                 else
                 {

@@ -61,8 +61,7 @@ namespace com.bribevex.Context.Game.Idiom
             {
                 if (ok)
                 {
-                    var go = (GameObject)go1;
-                    kcDog = go;
+                    kcDog = (GameObject)go1;
                     kcDog.GetComponent<RendererSortingLayerSetting>().SetSortingOrder(1);
                 }
             }, false);
