@@ -913,19 +913,19 @@ namespace com.bribevex.Context.Game.Idiom
             }
             if (num < 0)
             {
-                ArrayList d = new ArrayList();
-                d.Add(MissionType.Use_Item_In_Game);
-                d.Add(id);
+                ArrayList missionArgs = new ArrayList();
+                missionArgs.Add(MissionType.Use_Item_In_Game);
+                missionArgs.Add(id);
 
-                MissionHandler(d);
+                MissionHandler(missionArgs);
             }
 
 
             if (num > 0 && (id == (int)ItemType.ENERGY_SMALL || id == (int)ItemType.ENERGY_MIDDLE || id == (int)ItemType.ENERGY_BIG))
             {
-                ArrayList d = new ArrayList();
-                d.Add(MissionType.Buy_Energy);
-                MissionHandler(d);
+                ArrayList missionArgs = new ArrayList();
+                missionArgs.Add(MissionType.Buy_Energy);
+                MissionHandler(missionArgs);
             }
             UnitySDKManager.Instance.GameRecord.Role.ItemsDictionary = itemsDictionary;
             UnitySDKManager.Instance.GameRecord.Save();
