@@ -1049,7 +1049,7 @@ namespace com.bribevex.Context.Game.Idiom
         /// </summary>
         public bool CheckEnergyIsNeedBuy()
         {
-            if (GetItemsNumById(7) < 1 && GetItemsNumById(15) < 1 && GetItemsNumById(16) < 1)
+            if (GetItemsNumById((int)ItemType.ENERGY_SMALL) < 1 && GetItemsNumById((int)ItemType.ENERGY_MIDDLE) < 1 && GetItemsNumById((int)ItemType.ENERGY_BIG) < 1)
             {
                 return true;
             }
