@@ -94,10 +94,10 @@ namespace com.bribevex.Context.Game.Idiom
         {
             base.InitAfterShow();
 
-            GameWinInit();
+            GameFailInit();
         }
 
-        private void GameWinInit()
+        private void GameFailInit()
         {
             // The panel is kept and shown again in either mode, so each mode also shows its own
             // parts and forgets the last choice of items.
