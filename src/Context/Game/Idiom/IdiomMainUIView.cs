@@ -829,7 +829,7 @@ namespace com.bribevex.Context.Game.Idiom
 				GameObjectHelper.SetActiveSilent(TouchMask, true);
 				yield return new WaitForSeconds(0.2f);
 				var pos = Star.transform.position;
-				var pos2 = StarReward.transform.position;
+				var rewardPos = StarReward.transform.position;
 				int count = 0;
 				var acts = new[]{"xiaochu", "lianji", "texiao"};
 				for (int i = 0; i < len; i++)
@@ -871,7 +871,7 @@ namespace com.bribevex.Context.Game.Idiom
 												if (ok2)
 												{
 													var xinxin = (GameObject) go2;
-													xinxin.transform.position = pos2;
+													xinxin.transform.position = rewardPos;
 													UnityEngine.Object.Destroy(xinxin, 1);
 												}
 											});
