@@ -430,9 +430,9 @@ namespace com.bribevex.Context.Game.Idiom
 				var start = goins[i].transform.position;
 				// Each coin travels along a curve: out, back up, then to the counter icon. It is
 				// destroyed 0.1 s after its 1.2 s flight ends.
-				var v = new [] {start + new Vector3(0.8f * sign, -0.4f), start + new Vector3(1.5f * sign, 0.4f), position};
+				var path = new [] {start + new Vector3(0.8f * sign, -0.4f), start + new Vector3(1.5f * sign, 0.4f), position};
 				ManagerMediator.AudioManager.PlayAudio(AudioId.GoldFly2);
-				DOTween.Sequence().Append(goins[i].transform.DOPath(v, 1.2f, PathType.CatmullRom).SetEase(Ease.InQuint).OnComplete(() =>
+				DOTween.Sequence().Append(goins[i].transform.DOPath(path, 1.2f, PathType.CatmullRom).SetEase(Ease.InQuint).OnComplete(() =>
 				{
 					ManagerMediator.AudioManager.PlayAudio(AudioId.GoldFly3);
 				}));
@@ -497,11 +497,11 @@ namespace com.bribevex.Context.Game.Idiom
 			// Talk lines for a mascot are numbered from (SelectBall + 1) * 10 + 1. Example:
 			// SelectBall 2 gives ids 31 to 36, of which a random line is drawn from the first
 			// five.
-			int len = (Model.SelectBall + 1) * 10;
+			int talkIdBase = (Model.SelectBall + 1) * 10;
 			var shownTalkId = -1;
 			for (int i = 0; i < 6; i++)
 			{
-				talkIds[i] = len + i + 1;
+				talkIds[i] = talkIdBase + i + 1;
 			}
 
 			// An empty act means the player tapped the mascot. Taps are held back by canTouchCat
