@@ -730,8 +730,7 @@ namespace com.bribevex.Context.Game.Idiom
 				// The claimed template is saved and the goal's star count is passed as a negative
 				// number, so the stars spent on this reward come off the running total.
 				Model.SaveStarRewardValue(rewardInfo.TemplateId);
-				var len = -rewardInfo.Index;
-				Model.SaveStarRewardNumber(len);
+				Model.SaveStarRewardNumber(-rewardInfo.Index);
 				StartCoroutine(RefreshStars());
 			}
 			else

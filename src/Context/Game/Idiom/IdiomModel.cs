@@ -632,8 +632,7 @@ namespace com.bribevex.Context.Game.Idiom
             {
                 if (data.Running)
                 {
-                    var id = data.ID;
-                    Achievements[id] = data;
+                    Achievements[data.ID] = data;
                 }
             }
         }
